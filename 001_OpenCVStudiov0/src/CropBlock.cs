@@ -1,0 +1,186 @@
+using System.ComponentModel;
+using OpenCvSharp;
+
+namespace OpenCVStudio_v0;
+
+public sealed class CropBlockProperties
+{
+    [Category("Область")]
+    [DisplayName("X")]
+    [Description("Координата левого края области в пикселях.")]
+    public int X { get; set; } = 0;
+
+    [Category("Область")]
+    [DisplayName("Y")]
+    [Description("Координата верхнего края области в пикселях.")]
+    public int Y { get; set; } = 0;
+
+    [Category("Область")]
+    [DisplayName("Ширина")]
+    [Description("Ширина вырезаемой области в пикселях.")]
+    public int Width { get; set; } = 100;
+
+    [Category("Область")]
+    [DisplayName("Высота")]
+    [Description("Высота вырезаемой области в пикселях.")]
+    public int Height { get; set; } = 100;
+
+    [Category("Поведение")]
+    [DisplayName("Ограничивать по изображению")]
+    [Description(
+        "Если область выходит за границы изображения, она автоматически " +
+        "уменьшается до допустимого размера. Если выключено, будет сформирована ошибка.")]
+    public bool ClampToImage { get; set; } = true;
+
+    [Category("Блок")]
+    [DisplayName("Название")]
+    [ReadOnly(true)]
+    public string BlockName { get; init; } = "";
+
+    [Category("Блок")]
+    [DisplayName("Тип")]
+    [ReadOnly(true)]
+    public string BlockType { get; init; } = "";
+
+    [Category("Блок")]
+    [DisplayName("Позиция")]
+    [ReadOnly(true)]
+    public int Position { get; init; }
+}
+
+/// <summary>
+/// Cuts out a rectangle and returns it as a separate copy.
+/// </summary>
+public sealed class CropExecutor : IImageBlockExecutor
+{
+    public string BlockType => CropBlock.BlockType;
+
+    public Mat Execute(
+        Mat input,
+        ProjectBlock block,
+        ProjectManager projectManager)
+    {
+        if (block.Parameters is null)
+        {
+            throw new InvalidOperationException(
+                "У блока отсутствуют параметры.");
+        }
+
+        int x = ReadInt32(
+            block,
+            nameof(CropBlockProperties.X),
+            0);
+
+        int y = ReadInt32(
+            block,
+            nameof(CropBlockProperties.Y),
+            0);
+
+        int width = ReadInt32(
+            block,
+            nameof(CropBlockProperties.Width),
+            100);
+
+        int height = ReadInt32(
+            block,
+            nameof(CropBlockProperties.Height),
+            100);
+
+        bool clampToImage = ReadBoolean(
+            block,
+            nameof(CropBlockProperties.ClampToImage),
+            true);
+
+        // The origin is clamped into the image first, and then the size is limited to what
+        // remains. For a 640×480 image, X = 700 and Width = 100 become X = 639 and Width = 1. On
+        // an image with zero width or height the upper bound falls below the lower one, and
+        // Math.Clamp throws ArgumentException.
+        if (clampToImage)
+        {
+            x = Math.Clamp(x, 0, input.Width - 1);
+            y = Math.Clamp(y, 0, input.Height - 1);
+
+            width = Math.Clamp(width, 1, input.Width - x);
+            height = Math.Clamp(height, 1, input.Height - y);
+        }
+
+        // With clamping on these checks always pass. They reject bad values only when ClampToImage
+        // is off.
+        if (x < 0 || y < 0)
+        {
+            throw new InvalidOperationException(
+                $"Координаты области вырезания не могут быть отрицательными. " +
+                $"Заданы X = {x}, Y = {y}.");
+        }
+
+        if (width <= 0 || height <= 0)
+        {
+            throw new InvalidOperationException(
+                $"Размеры области вырезания должны быть больше нуля. " +
+                $"Заданы ширина = {width}, высота = {height}.");
+        }
+
+        if (x + width > input.Width)
+        {
+            throw new InvalidOperationException(
+                $"Область вырезания выходит за правую границу изображения. " +
+                $"X = {x}, ширина = {width}, " +
+                $"ширина изображения = {input.Width}.");
+        }
+
+        if (y + height > input.Height)
+        {
+            throw new InvalidOperationException(
+                $"Область вырезания выходит за нижнюю границу изображения. " +
+                $"Y = {y}, высота = {height}, " +
+                $"высота изображения = {input.Height}.");
+        }
+
+        var rectangle = new OpenCvSharp.Rect(
+            x,
+            y,
+            width,
+            height);
+
+        // The region Mat shares memory with the input. Clone makes the output independent of later
+        // changes to the input.
+        return new Mat(
+            input,
+            rectangle).Clone();
+    }
+
+    /// <summary>
+    /// A missing, blank or unparsable value returns the default.
+    /// </summary>
+    private static int ReadInt32(
+        ProjectBlock block,
+        string key,
+        int defaultValue)
+    {
+        if (!block.Parameters.TryGetValue(key, out string? text) ||
+            string.IsNullOrWhiteSpace(text))
+        {
+            return defaultValue;
+        }
+
+        return int.TryParse(text, out int value)
+            ? value
+            : defaultValue;
+    }
+
+    private static bool ReadBoolean(
+        ProjectBlock block,
+        string key,
+        bool defaultValue)
+    {
+        if (!block.Parameters.TryGetValue(key, out string? text) ||
+            string.IsNullOrWhiteSpace(text))
+        {
+            return defaultValue;
+        }
+
+        return bool.TryParse(text, out bool value)
+            ? value
+            : defaultValue;
+    }
+}
