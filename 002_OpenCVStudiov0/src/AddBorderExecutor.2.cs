@@ -1,10 +1,12 @@
+using OpenCvSharp;
+
 namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Pads an image with margins on each side; width grows by Left + Right and height by Top + Bottom,
 /// so a 640x480 input with the default 50 on every side becomes 740x580.
 /// </summary>
-public sealed class AddBorderExecutor : IImageBlockExecutor
+public sealed partial class AddBorderExecutor : IImageBlockExecutor
 {
     public string BlockType => "AddBorder";
 

@@ -13,7 +13,7 @@ namespace OpenCVStudio_v0
     /// как блок с одним входом: основное изображение складывается само с собой.
     /// Для такого пути требуется один выход блока.
     /// </summary>
-    public sealed class AddExecutor : TwoImagePipelineBlockExecutorBase
+    internal sealed partial class AddExecutor : TwoImagePipelineBlockExecutorBase
     {
         public override string BlockType => "Add";
 
@@ -50,7 +50,7 @@ namespace OpenCVStudio_v0
                     secondImage,
                     sumImage,
                     new Mat(),
-                    context.Image.Type());
+                    context.Image.Depth());
 
                 if (sumImage.Empty())
                 {

@@ -1,3 +1,5 @@
+using OpenCvSharp;
+
 namespace OpenCVStudio_v0;
 
 /// <summary>

@@ -1,3 +1,5 @@
+using OpenCvSharp;
+
 namespace OpenCVStudio_v0;
 
 /// <summary>
@@ -155,7 +157,7 @@ public sealed class ApplyColorMapExecutor : IImageBlockExecutor
                 ColormapTypes.Turbo,
 
             ColorMapMode.DeepGreen =>
-                ColormapTypes.Deepgreen,
+                ColormapTypes.DeepGreen,
 
             _ => throw new ArgumentOutOfRangeException(
                 nameof(colorMap),

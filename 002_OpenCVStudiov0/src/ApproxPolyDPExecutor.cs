@@ -1,3 +1,6 @@
+using OpenCvSharp;
+using Point = OpenCvSharp.Point;
+
 namespace OpenCVStudio_v0;
 
 /// <summary>

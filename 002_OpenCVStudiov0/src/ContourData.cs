@@ -1,5 +1,6 @@
 using System;
 using OpenCvSharp;
+using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
 

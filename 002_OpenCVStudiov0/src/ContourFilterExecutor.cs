@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using OpenCvSharp;
+using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
 

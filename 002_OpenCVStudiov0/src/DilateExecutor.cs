@@ -1,4 +1,6 @@
 using OpenCvSharp;
+using Size = OpenCvSharp.Size;
+using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0
 {

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using OpenCvSharp;
+using Size = OpenCvSharp.Size;
 
 namespace OpenCVStudio_v0
 {

@@ -83,7 +83,6 @@ namespace OpenCVStudio_v0
                 using (var folderDialog = new FolderBrowserDialog())
                 {
                     folderDialog.Description = "Выберите папку для хранения нового проекта";
-                    folderDialog.UseDescriptionForTitle = true;
                     folderDialog.ShowNewFolderButton = true;
 
                     if (folderDialog.ShowDialog() != DialogResult.OK)

@@ -1,5 +1,6 @@
 using System;
 using OpenCvSharp;
+using Size = OpenCvSharp.Size;
 
 namespace OpenCVStudio_v0
 {
