@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Represents a project-backed settings object for the brightness/contrast block.
 /// Instances of this class are edited by the Properties panel.
 /// </summary>
-public sealed class BrightnessContrastBlockProperties
+public sealed partial class BrightnessContrastBlockProperties
 {
     /// <summary>
     /// The wrapper keeps no copy of the block beyond these references; every accepted change is

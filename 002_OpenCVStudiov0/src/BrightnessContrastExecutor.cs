@@ -10,7 +10,7 @@ namespace OpenCVStudio_v0;
 /// With its default parameters Contrast = 1.0 and Brightness = 0, the result is
 /// an exact clone of the input image.
 /// </remarks>
-public sealed class BrightnessContrastExecutor : IImageBlockExecutor
+public sealed partial class BrightnessContrastExecutor : IImageBlockExecutor
 {
     /// <inheritdoc />
     public string BlockType => "BrightnessContrast";

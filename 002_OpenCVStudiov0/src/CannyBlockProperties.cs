@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Represents a project-backed settings object for the Canny edge-detection block.
 /// Instances of this class are edited by the Properties panel.
 /// </summary>
-public sealed class CannyBlockProperties
+public sealed partial class CannyBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

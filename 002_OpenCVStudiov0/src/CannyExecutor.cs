@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Executes the reusable Canny image block.
 /// </summary>
-public sealed class CannyExecutor : IImageBlockExecutor
+public sealed partial class CannyExecutor : IImageBlockExecutor
 {
     /// <inheritdoc />
     public string BlockType => "Canny";

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Represents pipeline information and channel settings for the channel-selection block.
 /// </summary>
-public sealed class ChannelSelectorBlockProperties
+public sealed partial class ChannelSelectorBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Executes the color-channel selection block.
 /// </summary>
-internal sealed class ChannelSelectorExecutor : ITwoOutputPipelineBlockExecutor
+internal sealed partial class ChannelSelectorExecutor : ITwoOutputPipelineBlockExecutor
 {
     public string BlockType => "ChannelSelector";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Represents a project-backed settings object for the CLAHE block.
 /// Instances of this class are edited by the Properties panel.
 /// </summary>
-public sealed class ClaheBlockProperties
+public sealed partial class ClaheBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Executes the reusable Contrast Limited Adaptive Histogram Equalization block.
 /// </summary>
-public sealed class ClaheExecutor : IImageBlockExecutor
+public sealed partial class ClaheExecutor : IImageBlockExecutor
 {
     /// <inheritdoc />
     public string BlockType => "CLAHE";

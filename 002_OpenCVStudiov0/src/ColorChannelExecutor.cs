@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Executes the reusable Extract Channel block.
 /// </summary>
-public sealed class ColorChannelExecutor : IImageBlockExecutor
+public sealed partial class ColorChannelExecutor : IImageBlockExecutor
 {
     /// <inheritdoc />
     public string BlockType => "ColorChannel";

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Represents a project-backed settings object for the scalar comparison block.
 /// Instances of this class are edited by the Properties panel.
 /// </summary>
-public sealed class CompareScalarBlockProperties
+public sealed partial class CompareScalarBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Image block that turns the input into a mask by comparing every pixel with one scalar threshold.
 /// </summary>
-public sealed class CompareScalarExecutor : IImageBlockExecutor
+public sealed partial class CompareScalarExecutor : IImageBlockExecutor
 {
     public string BlockType => "CompareScalar";
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Property-grid model for the ContourArea block. It mirrors the saved "Oriented" parameter and
 /// writes every change back through the project manager.
 /// </summary>
-public sealed class ContourAreaBlockProperties
+public sealed partial class ContourAreaBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Per-contour areas, where index i matches contour i in the ContourData they were computed from.
 /// </summary>
-public sealed class ContourAreaData
+public sealed partial class ContourAreaData
 {
     public ContourAreaData(double[] areas)
     {

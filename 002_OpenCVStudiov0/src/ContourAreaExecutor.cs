@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Pipeline block that computes one area per contour from an earlier FindContours result and stores
 /// the areas in the context.
 /// </summary>
-internal sealed class ContourAreaExecutor : IPipelineBlockExecutor
+internal sealed partial class ContourAreaExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "ContourArea";
 

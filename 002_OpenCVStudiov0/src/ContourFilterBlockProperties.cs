@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Property-grid model for the ContourFilter block. Each setter keeps every minimum at or below its
 /// maximum and writes the result back to the project.
 /// </summary>
-public sealed class ContourFilterBlockProperties
+public sealed partial class ContourFilterBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -9,7 +9,7 @@ namespace OpenCVStudio_v0;
 /// Pipeline block that keeps only the contours whose area, bounding size and perimeter all fall
 /// inside the configured ranges.
 /// </summary>
-internal sealed class ContourFilterExecutor : IPipelineBlockExecutor
+internal sealed partial class ContourFilterExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "ContourFilter";
 
@@ -218,14 +218,4 @@ internal sealed class ContourFilterExecutor : IPipelineBlockExecutor
 
         return true;
     }
-
-    private readonly record struct FilterParameters(
-        double MinimumArea,
-        double MaximumArea,
-        int MinimumWidth,
-        int MaximumWidth,
-        int MinimumHeight,
-        int MaximumHeight,
-        double MinimumPerimeter,
-        double MaximumPerimeter);
 }

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Property-grid model for the ConvertScaleAbs block, with Alpha clamped to [0, 100] and Beta
 /// clamped to [-10000, 10000].
 /// </summary>
-public sealed class ConvertScaleAbsBlockProperties
+public sealed partial class ConvertScaleAbsBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

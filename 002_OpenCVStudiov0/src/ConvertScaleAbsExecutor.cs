@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Scales pixel values, takes the absolute value and saturates to 8 bits. For example, pixel 100
 /// with Alpha 2 and Beta -300 gives |-100| = 100.
 /// </summary>
-public sealed class ConvertScaleAbsExecutor : IImageBlockExecutor
+public sealed partial class ConvertScaleAbsExecutor : IImageBlockExecutor
 {
     public string BlockType => "ConvertScaleAbs";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Panel view of a CopyMakeBorder block. Values are read once in the constructor and cached, and
 /// each setter writes the new value back to the project.
 /// </summary>
-public sealed class CopyMakeBorderBlockProperties
+public sealed partial class CopyMakeBorderBlockProperties
 {
     private readonly ProjectManager projectManager;
 

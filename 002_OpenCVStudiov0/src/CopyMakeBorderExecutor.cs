@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Pads the image with a border. Each side width and the fill mode come from the block parameters.
 /// </summary>
-public sealed class CopyMakeBorderExecutor
+public sealed partial class CopyMakeBorderExecutor
     : IImageBlockExecutor
 {
     public string BlockType =>

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Свойства блока преобразования цветового пространства CvtColor.
 /// Показывается в PropertyGrid при выборе блока.
 /// </summary>
-public sealed class CvtColorBlockProperties
+public sealed partial class CvtColorBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

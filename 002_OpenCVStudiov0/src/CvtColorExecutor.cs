@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Исполняет блок преобразования цветового пространства CvtColor.
 /// </summary>
-public sealed class CvtColorExecutor : IImageBlockExecutor
+public sealed partial class CvtColorExecutor : IImageBlockExecutor
 {
     public string BlockType => "CvtColor";
 

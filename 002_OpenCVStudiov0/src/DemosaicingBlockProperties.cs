@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Свойства блока демозаики.
 /// Показывается в PropertyGrid при выборе блока.
 /// </summary>
-public sealed class DemosaicingBlockProperties
+public sealed partial class DemosaicingBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Исполняет блок демозаики через Cv2.Demosaicing.
 /// </summary>
-public sealed class DemosaicingExecutor : IImageBlockExecutor
+public sealed partial class DemosaicingExecutor : IImageBlockExecutor
 {
     public string BlockType => "Demosaicing";
 

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Показывает параметры блока расширения выбранному блоку в окне свойств.
     /// </summary>
-    public sealed class DilateBlockProperties
+    public sealed partial class DilateBlockProperties
     {
         /// <summary>
         /// Менеджер проекта.

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Выполняет морфологическое расширение изображения.
     /// </summary>
-    public sealed class DilateExecutor : IImageBlockExecutor
+    public sealed partial class DilateExecutor : IImageBlockExecutor
     {
         /// <summary>
         /// Возвращает тип обрабатываемого блока.

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Показывает параметры блока DivideBlockProperties выбранному блоку в окне свойств.
     /// </summary>
-    public sealed class DivideBlockProperties
+    public sealed partial class DivideBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

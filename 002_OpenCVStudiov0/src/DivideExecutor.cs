@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Выполняет деление двух изображений.
     /// </summary>
-    internal sealed class DivideExecutor : TwoImagePipelineBlockExecutorBase
+    internal sealed partial class DivideExecutor : TwoImagePipelineBlockExecutorBase
     {
         /// <summary>
         /// Возвращает тип обрабатываемого блока.
