@@ -5,57 +5,28 @@ using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
 
-/// <summary>
-/// Hulls may be null, and Count then returns 0.
-/// </summary>
-public sealed class ConvexHullData
+public sealed partial class ConvexHullData
 {
-    public Point[][]? Hulls { get; init; }
-
-    public int Count => Hulls?.Length ?? 0;
 }
 
-internal sealed class ConvexHullProperties
+internal sealed partial class ConvexHullProperties
 {
-    [Category("Информация")]
-    [DisplayName("Название блока")]
-    [ReadOnly(true)]
-    public string Name => "Выпуклая оболочка";
-
-    [Category("Информация")]
-    [DisplayName("Тип блока")]
-    [ReadOnly(true)]
-    public string BlockType => "ConvexHull";
-
-    [Category("Параметры")]
-    [DisplayName("Индекс контура")]
-    [Description("Номер контура. -1 - обработать все контуры.")]
-    public int ContourIndex { get; set; } = -1;
-
-    [Category("Параметры")]
-    [DisplayName("Минимальная площадь")]
-    [Description("Минимальная площадь контура для построения оболочки.")]
-    public double MinArea { get; set; } = 100.0;
 }
 
 /// <summary>
 /// Replaces the requested contours with their convex hulls and passes all others through. The
 /// output keeps the input's contour count and order, so the input hierarchy is reused unchanged.
 /// </summary>
-internal sealed class ConvexHullExecutor
+internal sealed partial class ConvexHullExecutor
     : IPipelineBlockExecutor
 {
-    public string BlockType => ConvexHullBlock.BlockType;
-
 
     public void Execute(
         PipelineContext context,
         ProjectBlock block,
         ProjectManager projectManager)
     {
-        if (!context.TryGetInputContours(
-                block,
-                out ContourData? inputContours))
+        if (context.Contours is not ContourData inputContours)
         {
             throw new InvalidOperationException(
                 $"Блок '{block.Name}' не получил массив контуров.");
@@ -75,7 +46,7 @@ internal sealed class ConvexHullExecutor
         double minimumArea = ReadDouble(
             block,
             nameof(ConvexHullProperties.MinArea),
-            100.0);
+            0.0);
 
         // −1 selects every contour. Any lower value is rejected.
         if (contourIndex < -1)
@@ -236,16 +207,14 @@ internal sealed class ConvexHullExecutor
         }
 
         // Null entries would become empty arrays, but the copy loop above fills every slot.
-        context.SetContoursOutput(
-            block,
-            new ContourData
-            {
-                Contours = hulls
+        context.Contours =
+            new ContourData(
+                hulls
                     .Select(contour => contour ?? [])
                     .ToArray(),
-                Hierarchy = inputContours.Hierarchy
-            },
-            summary.ToString());
+                inputContours.Hierarchy);
+
+        context.ResultText = summary.ToString();
     }
 
     /// <summary>
@@ -256,9 +225,8 @@ internal sealed class ConvexHullExecutor
         string key,
         int defaultValue)
     {
-        block.Parameters.TryGetValue(
-            key,
-            out string? text);
+        string? text = block.Parameters.Find(
+            parameter => parameter.Name == key)?.Value;
 
         return int.TryParse(text, out int value)
             ? value
@@ -274,9 +242,8 @@ internal sealed class ConvexHullExecutor
         string key,
         double defaultValue)
     {
-        block.Parameters.TryGetValue(
-            key,
-            out string? text);
+        string? text = block.Parameters.Find(
+            parameter => parameter.Name == key)?.Value;
 
         if (string.IsNullOrWhiteSpace(text))
         {

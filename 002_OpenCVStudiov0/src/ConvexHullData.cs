@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Convex hulls, one per contour. A null argument is stored as an empty array.
 /// </summary>
-public sealed class ConvexHullData
+public sealed partial class ConvexHullData
 {
     public Point[][] Hulls { get; }
 

@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0;
 /// Property panel view of a ConvexHull block; every read and write goes straight to the project, so
 /// nothing is cached here.
 /// </summary>
-internal sealed class ConvexHullProperties
+internal sealed partial class ConvexHullProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;
@@ -41,8 +41,7 @@ internal sealed class ConvexHullProperties
         => block.BlockType;
 
     /// <summary>
-    /// Default -1 means all contours. This value is only stored here; the executor does not read
-    /// it, so changing it has no effect on the result.
+    /// Default -1 means all contours.
     /// </summary>
     [System.ComponentModel.Category("Параметры")]
     [System.ComponentModel.DisplayName("Индекс контура")]
@@ -67,8 +66,7 @@ internal sealed class ConvexHullProperties
     }
 
     /// <summary>
-    /// Default 0.0. Like ContourIndex, this is saved with the block but the executor does not read
-    /// it.
+    /// Default 0.0. A contour of smaller area keeps its own points instead of a hull.
     /// </summary>
     [System.ComponentModel.Category("Параметры")]
     [System.ComponentModel.DisplayName("Минимальная площадь")]
