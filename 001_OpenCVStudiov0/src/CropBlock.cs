@@ -3,58 +3,15 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
 
-public sealed class CropBlockProperties
+public sealed partial class CropBlockProperties
 {
-    [Category("Область")]
-    [DisplayName("X")]
-    [Description("Координата левого края области в пикселях.")]
-    public int X { get; set; } = 0;
-
-    [Category("Область")]
-    [DisplayName("Y")]
-    [Description("Координата верхнего края области в пикселях.")]
-    public int Y { get; set; } = 0;
-
-    [Category("Область")]
-    [DisplayName("Ширина")]
-    [Description("Ширина вырезаемой области в пикселях.")]
-    public int Width { get; set; } = 100;
-
-    [Category("Область")]
-    [DisplayName("Высота")]
-    [Description("Высота вырезаемой области в пикселях.")]
-    public int Height { get; set; } = 100;
-
-    [Category("Поведение")]
-    [DisplayName("Ограничивать по изображению")]
-    [Description(
-        "Если область выходит за границы изображения, она автоматически " +
-        "уменьшается до допустимого размера. Если выключено, будет сформирована ошибка.")]
-    public bool ClampToImage { get; set; } = true;
-
-    [Category("Блок")]
-    [DisplayName("Название")]
-    [ReadOnly(true)]
-    public string BlockName { get; init; } = "";
-
-    [Category("Блок")]
-    [DisplayName("Тип")]
-    [ReadOnly(true)]
-    public string BlockType { get; init; } = "";
-
-    [Category("Блок")]
-    [DisplayName("Позиция")]
-    [ReadOnly(true)]
-    public int Position { get; init; }
 }
 
 /// <summary>
 /// Cuts out a rectangle and returns it as a separate copy.
 /// </summary>
-public sealed class CropExecutor : IImageBlockExecutor
+public sealed partial class CropExecutor : IImageBlockExecutor
 {
-    public string BlockType => CropBlock.BlockType;
-
     public Mat Execute(
         Mat input,
         ProjectBlock block,
@@ -79,12 +36,12 @@ public sealed class CropExecutor : IImageBlockExecutor
         int width = ReadInt32(
             block,
             nameof(CropBlockProperties.Width),
-            100);
+            640);
 
         int height = ReadInt32(
             block,
             nameof(CropBlockProperties.Height),
-            100);
+            480);
 
         bool clampToImage = ReadBoolean(
             block,
@@ -157,8 +114,9 @@ public sealed class CropExecutor : IImageBlockExecutor
         string key,
         int defaultValue)
     {
-        if (!block.Parameters.TryGetValue(key, out string? text) ||
-            string.IsNullOrWhiteSpace(text))
+        string? text = block.Parameters.Find(parameter => parameter.Name == key)?.Value;
+
+        if (string.IsNullOrWhiteSpace(text))
         {
             return defaultValue;
         }
@@ -173,8 +131,9 @@ public sealed class CropExecutor : IImageBlockExecutor
         string key,
         bool defaultValue)
     {
-        if (!block.Parameters.TryGetValue(key, out string? text) ||
-            string.IsNullOrWhiteSpace(text))
+        string? text = block.Parameters.Find(parameter => parameter.Name == key)?.Value;
+
+        if (string.IsNullOrWhiteSpace(text))
         {
             return defaultValue;
         }

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Свойства блока вырезания изображения.
 /// </summary>
-public sealed class CropBlockProperties
+public sealed partial class CropBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -6,101 +6,12 @@ namespace OpenCVStudio_v0;
 /// Исполняет блок вырезания прямоугольной 
 /// области из изображения.
 /// </summary>
-public sealed class CropExecutor : IImageBlockExecutor
+public sealed partial class CropExecutor : IImageBlockExecutor
 {
     /// <summary>
     /// Уникальный тип блока.
     /// </summary>
     public string BlockType => "Crop";
-
-    /// <summary>
-    /// Выполняет вырезание области.
-    /// </summary>
-    /// <param name="input">
-    /// Входное изображение.
-    /// </param>
-    /// <param name="block">
-    /// Параметры выполняемого блока.
-    /// </param>
-    /// <param name="projectManager">
-    /// Менеджер проекта.
-    /// </param>
-    /// <returns>
-    /// Новое изображение, содержащее только
-    /// выбранную область.
-    /// </returns>
-    public Mat Execute(
-        Mat input,
-        ProjectBlock block,
-        ProjectManager projectManager)
-    {
-        ArgumentNullException.ThrowIfNull(input);
-        ArgumentNullException.ThrowIfNull(block);
-        ArgumentNullException.ThrowIfNull(projectManager);
-
-        if (input.Empty())
-        {
-            throw new ArgumentException(
-                "В блок обрезки передано " +
-                "пустое изображение.",
-                nameof(input));
-        }
-
-        // Values stored in the project are checked again here, because they may come from
-        // somewhere other than the panel.
-        int x = projectManager.GetBlockParameter(
-            block.Id,
-            "X",
-            0);
-
-        int y = projectManager.GetBlockParameter(
-            block.Id,
-            "Y",
-            0);
-
-        int width = projectManager.GetBlockParameter(
-            block.Id,
-            "Width",
-            640);
-
-        int height = projectManager.GetBlockParameter(
-            block.Id,
-            "Height",
-            480);
-
-        bool clampToImage =
-            projectManager.GetBlockParameter(
-                block.Id,
-                "ClampToImage",
-                true);
-
-        ValidateParameters(x, y, width, height);
-
-        Rect cropRectangle =
-            CreateCropRectangle(
-                input,
-                x,
-                y,
-                width,
-                height,
-                clampToImage);
-
-        // Clone copies the area, so the result does not share memory with input and the caller
-        // owns it.
-        Mat result = input.Clone(cropRectangle);
-
-        // An empty result is disposed before the throw so its native memory is not left behind.
-        if (result.Empty())
-        {
-            result.Dispose();
-
-            throw new InvalidOperationException(
-                "Блок обрезки вернул пустое " +
-                "изображение.");
-        }
-
-        return result;
-    }
 
     private static Rect CreateCropRectangle(
         Mat input,
