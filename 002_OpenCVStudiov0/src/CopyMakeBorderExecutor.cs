@@ -93,7 +93,7 @@ public sealed partial class CopyMakeBorderExecutor
             left,
             right,
             borderType,
-            new Scalar(value));
+            Scalar.All(value));
 
         return output;
     }
