@@ -1,6 +1,10 @@
 using System.Windows.Forms;
 using OpenCVStudio_v0;
 
+// Mono's Windows Forms (fontconfig under libgdiplus) crashes or hangs when two test classes make
+// controls at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace OpenCVStudio.Tests;
 
 /// <summary>
