@@ -121,9 +121,10 @@ public class BlocksBrightnessToDivideTests
 
         using var result = studio.Executor.ExecuteAll();
 
-        // The white square spans 32 pixels; its contour runs through the centres of its edge pixels.
-        Assert.Equal(961.0, Math.Abs(result.ContourAreas!.GetArea(0)));
-        Assert.Equal(1, result.ContourAreas.Count);
+        // The white square spans 32 pixels; its contour runs through the centres of its edge pixels,
+        // and FindContours walks an outer contour so that its oriented area is negative.
+        Assert.Equal(1, result.ContourAreas!.Count);
+        Assert.Equal(-961.0, result.ContourAreas.GetArea(0));
     }
 
     [Fact]
