@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Owns the open project, its XML path and the modified flag, and raises ProjectChanged after every
 /// mutation so the UI can refresh.
 /// </summary>
-public sealed class ProjectManager
+public sealed partial class ProjectManager
 {
     private const string ProjectFileName = "project.xml";
     private const string ImagesFolderName = "Images";
