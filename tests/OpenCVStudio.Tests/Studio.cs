@@ -1,6 +1,9 @@
 using System.Windows.Forms;
 using OpenCVStudio_v0;
 
+// Windows Forms under Mono is not safe to drive from several test threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace OpenCVStudio.Tests;
 
 /// <summary>
@@ -57,6 +60,26 @@ internal sealed class Studio : IDisposable
         var image = new Mat(size, size, MatType.CV_8UC(channels), Scalar.All(0));
         Cv2.Rectangle(image, new Rect(size / 4, size / 4, size / 2, size / 2), Scalar.All(255), -1);
         return image;
+    }
+
+    /// <summary>
+    /// Runs an action, closing each message box it shows; returns the boxes' titles.
+    /// </summary>
+    public static List<string> Answering(Action action)
+    {
+        var titles = new List<string>();
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+            {
+                titles.Add(box.Text);
+                box.Close();
+            }
+        };
+        timer.Start();
+        action();
+        return titles;
     }
 
     public void Dispose()
