@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace OpenCVStudio_v0
 {
-    public sealed class PipelineBlockControl : UserControl
+    public sealed partial class PipelineBlockControl : UserControl
     {
         private readonly Label labelOrder;
         private readonly Label labelName;
