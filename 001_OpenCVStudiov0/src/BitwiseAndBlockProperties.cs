@@ -6,21 +6,6 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only документация блока BitwiseAnd.
 /// </summary>
-public sealed class BitwiseAndBlockProperties
+public sealed partial class BitwiseAndBlockProperties
 {
-    public string FunctionName => "Cv2.BitwiseAnd";
-
-    public string Description => "Вычисляет побитовое И между текущим изображением и вторым входным изображением. Используются все восемь битовых плоскостей; область отсутствует.";
-
-    public string InputDescription => "src1 — текущее изображение конвейера; src2 — второе входное изображение.";
-
-    public string OutputDescription => "dst — результат побитовой операции.";
-
-    public string Requirements => "Для результата требуется как минимум 2 входных изображения.";
-
-    public string Parameters => "Параметры отсутствуют.";
-
-    public string InputCount => "2";
-
-    public string MissingSecondImageBehavior => "Неявных высчитываний не будет; блок форматирует входное изображение.";
 }

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0
     /// Свойства блока OpenCV Cv2.Abs.
     /// Показывает информацию об операции и выбранном блоке в панели «Свойства».
     /// </summary>
-    public sealed class AbsBlockProperties
+    public sealed partial class AbsBlockProperties
     {
         /// <summary>
         /// Only the block is kept. The manager is checked for null so that every properties class

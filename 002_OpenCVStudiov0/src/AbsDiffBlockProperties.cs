@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0
     /// Свойства блока OpenCV Cv2.Absdiff.
     /// Показывает информацию об операции и выбранном блоке в панели «Свойства».
     /// </summary>
-    public sealed class AbsDiffBlockProperties
+    public sealed partial class AbsDiffBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

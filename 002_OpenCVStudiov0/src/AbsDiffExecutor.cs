@@ -13,7 +13,7 @@ namespace OpenCVStudio_v0
     /// как блок с одним входом: вычисляет абсолютную разницу основного
     /// изображения с самим собой. Результат будет нулевым во всех пикселях.
     /// </summary>
-    internal sealed class AbsDiffExecutor : TwoImagePipelineBlockExecutorBase
+    internal sealed partial class AbsDiffExecutor : TwoImagePipelineBlockExecutorBase
     {
         public override string BlockType => "AbsDiff";
 

@@ -13,7 +13,7 @@ namespace OpenCVStudio_v0
     /// scale = 1 и offset = 0: модули пикселей сохраняются в диапазоне 0..255
     /// и преобразуются в 8-битный формат.
     /// </summary>
-    public sealed class AbsExecutor : IImageBlockExecutor
+    public sealed partial class AbsExecutor : IImageBlockExecutor
     {
         public string BlockType => "Abs";
 

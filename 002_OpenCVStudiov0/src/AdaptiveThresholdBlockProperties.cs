@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Свойства блока адаптивной пороговой бинаризации Cv2.AdaptiveThreshold.
     /// </summary>
-    public sealed class AdaptiveThresholdBlockProperties
+    public sealed partial class AdaptiveThresholdBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

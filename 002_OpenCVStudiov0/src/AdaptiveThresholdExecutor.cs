@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Блок адаптивной пороговой бинаризации Cv2.AdaptiveThreshold.
     /// </summary>
-    public sealed class AdaptiveThresholdExecutor : IImageBlockExecutor
+    public sealed partial class AdaptiveThresholdExecutor : IImageBlockExecutor
     {
         public string BlockType => "AdaptiveThreshold";
 

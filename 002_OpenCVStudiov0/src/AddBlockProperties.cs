@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0
     /// Свойства блока OpenCV Cv2.Add.
     /// Показывает информацию об операции и выбранном блоке в панели «Свойства».
     /// </summary>
-    public sealed class AddBlockProperties
+    public sealed partial class AddBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

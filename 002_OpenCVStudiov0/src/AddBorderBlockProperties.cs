@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Свойства блока добавления полей вокруг изображения Cv2.CopyMakeBorder.
     /// </summary>
-    public sealed class AddBorderBlockProperties
+    public sealed partial class AddBorderBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Property grid view of the AddScalar settings; every accepted change is written straight to the
 /// project.
 /// </summary>
-public sealed class AddScalarBlockProperties
+public sealed partial class AddScalarBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

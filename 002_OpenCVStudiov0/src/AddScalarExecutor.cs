@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Adds one constant to every channel of every pixel, e.g. Value 20 turns a grey 100 into 120.
 /// </summary>
-public sealed class AddScalarExecutor : IImageBlockExecutor
+public sealed partial class AddScalarExecutor : IImageBlockExecutor
 {
     public string BlockType => "AddScalar";
 

@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0;
 /// Read-only help text for the AddWeighted block; the Alpha, Beta and Gamma values themselves are
 /// not edited through this class.
 /// </summary>
-public sealed class AddWeightedBlockProperties
+public sealed partial class AddWeightedBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

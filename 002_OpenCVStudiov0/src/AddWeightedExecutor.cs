@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Computes Image * Alpha + Second * Beta + Gamma per pixel; with the defaults 0.5, 0.5, 0 two
 /// pixels of 100 and 200 give 150.
 /// </summary>
-internal sealed class AddWeightedExecutor : TwoImagePipelineBlockExecutorBase
+internal sealed partial class AddWeightedExecutor : TwoImagePipelineBlockExecutorBase
 {
     public override string BlockType => "AddWeighted";
 

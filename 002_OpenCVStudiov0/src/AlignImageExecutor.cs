@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Applies the transform left by a preceding FindTransformECC block, keeping the output size equal
 /// to the input size.
 /// </summary>
-internal sealed class AlignImageExecutor : IPipelineBlockExecutor
+internal sealed partial class AlignImageExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "AlignImage";
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Grid settings for AlignImage; the fill colour is shown read-only because the executor always
 /// uses white.
 /// </summary>
-public sealed class AlignImageProperties
+public sealed partial class AlignImageProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Grid view of the colour map choice; the initial value is read from the project once, with Jet as
 /// the default.
 /// </summary>
-public sealed class ApplyColorMapBlockProperties
+public sealed partial class ApplyColorMapBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Turns a single-channel 8-bit image into a three-channel colour image using the chosen palette.
 /// </summary>
-public sealed class ApplyColorMapExecutor : IImageBlockExecutor
+public sealed partial class ApplyColorMapExecutor : IImageBlockExecutor
 {
     public string BlockType => "ApplyColorMap";
 

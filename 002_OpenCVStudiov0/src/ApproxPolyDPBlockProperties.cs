@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Grid settings for contour simplification; the mode decides whether Epsilon means pixels or a
 /// percentage of each contour's perimeter.
 /// </summary>
-public sealed class ApproxPolyDPBlockProperties
+public sealed partial class ApproxPolyDPBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

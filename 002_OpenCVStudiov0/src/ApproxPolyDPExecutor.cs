@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Replaces every contour from FindContours with its simplified polygon while keeping the original
 /// hierarchy.
 /// </summary>
-internal sealed class ApproxPolyDPExecutor : IPipelineBlockExecutor
+internal sealed partial class ApproxPolyDPExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "ApproxPolyDP";
 

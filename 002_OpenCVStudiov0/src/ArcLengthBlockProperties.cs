@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Grid setting for the perimeter measurement; only whether the contour counts as closed is
 /// configurable.
 /// </summary>
-public sealed class ArcLengthBlockProperties
+public sealed partial class ArcLengthBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0;
 /// в котором контуры хранятся в FindContours. Сами контуры и основное
 /// изображение pipeline не изменяются этим блоком.
 /// </summary>
-internal sealed class ArcLengthExecutor : IPipelineBlockExecutor
+internal sealed partial class ArcLengthExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "ArcLength";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Property-grid wrapper that reads saved bilateral filter parameters once and writes every change
 /// straight back to the project.
 /// </summary>
-public sealed class BilateralFilterBlockProperties
+public sealed partial class BilateralFilterBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Returns a new Mat that the caller owns; the input image is never modified.
 /// </summary>
-public sealed class BilateralFilterExecutor : IImageBlockExecutor
+public sealed partial class BilateralFilterExecutor : IImageBlockExecutor
 {
     public string BlockType => "BilateralFilter";
 

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only description for the AND block; it has no editable OpenCV parameters.
 /// </summary>
-public sealed class BitwiseAndBlockProperties
+public sealed partial class BitwiseAndBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// The result replaces the main image in the pipeline context, and any earlier contour results are
 /// dropped.
 /// </summary>
-internal sealed class BitwiseAndExecutor : TwoImagePipelineBlockExecutorBase
+internal sealed partial class BitwiseAndExecutor : TwoImagePipelineBlockExecutorBase
 {
     public override string BlockType => "BitwiseAnd";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Свойства блока побитовой инверсии BitwiseNot.
 /// Блок выполняет операцию c[i] = ~a[i] для каждого пикселя, канала и бита.
 /// </summary>
-public sealed class BitwiseNotBlockProperties
+public sealed partial class BitwiseNotBlockProperties
 {
     /// <summary>
     /// The project manager is checked for null but not kept, because this block has no parameters

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Блок сохраняет тип элемента и число каналов входного изображения.
 /// Размер итогового изображения равен размеру входного изображения.
 /// </summary>
-public sealed class BitwiseNotExecutor : IImageBlockExecutor
+public sealed partial class BitwiseNotExecutor : IImageBlockExecutor
 {
     /// <summary>
     /// Returns a new Mat with the same size, type and channel count as the input; the caller owns

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only description for the OR block; it has no editable OpenCV parameters.
 /// </summary>
-public sealed class BitwiseOrBlockProperties
+public sealed partial class BitwiseOrBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Same flow as BitwiseAndExecutor, using OR on the two images.
 /// </summary>
-internal sealed class BitwiseOrExecutor : TwoImagePipelineBlockExecutorBase
+internal sealed partial class BitwiseOrExecutor : TwoImagePipelineBlockExecutorBase
 {
     public override string BlockType => "BitwiseOr";
 

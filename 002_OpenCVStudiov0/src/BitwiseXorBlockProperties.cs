@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only description for the XOR block; it has no editable OpenCV parameters.
 /// </summary>
-public sealed class BitwiseXorBlockProperties
+public sealed partial class BitwiseXorBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

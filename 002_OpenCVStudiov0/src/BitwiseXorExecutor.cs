@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Same flow as BitwiseAndExecutor, using XOR on the two images.
 /// </summary>
-internal sealed class BitwiseXorExecutor : TwoImagePipelineBlockExecutorBase
+internal sealed partial class BitwiseXorExecutor : TwoImagePipelineBlockExecutorBase
 {
     public override string BlockType => "BitwiseXor";
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Представляет параметры PropertyGrid для блока Blur.
 /// Каждое изменение сразу отправляется в ProjectManager.
 /// </summary>
-public sealed class BlurBlockProperties
+public sealed partial class BlurBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Шаг обработки одного блока размытия. Читает параметры из ProjectManager
 /// и возвращает новую Mat.
 /// </summary>
-public sealed class BlurExecutor : IImageBlockExecutor
+public sealed partial class BlurExecutor : IImageBlockExecutor
 {
     /// <summary>
     /// This key must equal the string used in BlockPropertiesFactory and stored in

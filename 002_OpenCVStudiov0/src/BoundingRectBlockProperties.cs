@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Отображает информацию о параметрах блока BoundingRect в PropertyGrid.
 /// </summary>
-public sealed class BoundingRectBlockProperties
+public sealed partial class BoundingRectBlockProperties
 {
     private readonly ProjectBlock projectBlock;
 

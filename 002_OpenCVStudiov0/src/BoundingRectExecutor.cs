@@ -3,7 +3,7 @@ using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
 
-internal sealed class BoundingRectExecutor : IPipelineBlockExecutor
+internal sealed partial class BoundingRectExecutor : IPipelineBlockExecutor
 {
     // Вычисляет обычные прямоугольники, параллельные осям, для каждого контура.
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Свойства блока BoxFilter. Каждый параметр сохраняется сразу в ProjectBlock.
 /// </summary>
-public sealed class BoxFilterBlockProperties
+public sealed partial class BoxFilterBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -4,7 +4,7 @@ using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
 
-public sealed class BoxFilterExecutor : IImageBlockExecutor
+public sealed partial class BoxFilterExecutor : IImageBlockExecutor
 {
     public string BlockType => "BoxFilter";
 
