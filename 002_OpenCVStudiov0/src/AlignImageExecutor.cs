@@ -22,6 +22,7 @@ internal sealed partial class AlignImageExecutor : IPipelineBlockExecutor
         }
 
         Mat matrix = context.TransformMatrix.Matrix;
+        var interpolation = projectManager.GetBlockParameter(block.Id, "Interpolation", InterpolationFlags.Linear);
         Mat aligned = new();
 
         // Pixels mapped from outside the source are filled white.
@@ -35,7 +36,7 @@ internal sealed partial class AlignImageExecutor : IPipelineBlockExecutor
                 aligned,
                 matrix,
                 context.Image.Size(),
-                InterpolationFlags.Linear,
+                interpolation,
                 BorderTypes.Constant,
                 whiteBorder);
         }
@@ -46,7 +47,7 @@ internal sealed partial class AlignImageExecutor : IPipelineBlockExecutor
                 aligned,
                 matrix,
                 context.Image.Size(),
-                InterpolationFlags.Linear,
+                interpolation,
                 BorderTypes.Constant,
                 whiteBorder);
         }
