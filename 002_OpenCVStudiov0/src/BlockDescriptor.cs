@@ -4,18 +4,8 @@ namespace OpenCVStudio_v0;
 /// Immutable catalogue entry for one block type; the constructor rejects invalid image-source
 /// settings.
 /// </summary>
-public sealed class BlockDescriptor
+public sealed partial class BlockDescriptor
 {
-    public string BlockType { get; }
-    public string DisplayName { get; }
-    public string Description { get; }
-    public BlockCategory Category { get; }
-    public BlockDataType InputType { get; }
-    public BlockDataType OutputType { get; }
-    public bool IsImplemented { get; }
-    public bool AllowMultiple { get; }
-    public bool CanMove { get; }
-    public bool HasFileSelection { get; }
     public SourceImageSlot SourceSlot { get; }
     /// <summary>
     /// True for any block with a source slot, whether main or additional.

@@ -38,7 +38,15 @@ namespace OpenCVStudio_v0
         Registration = 150,
         GeometricTransforms = 160,
         MultiImage = 170,
-        Diagnostics = 180
+        Diagnostics = 180,
+
+        // Categories of the block list in BlockLibraryController (001).
+        Source = 190,
+        Geometry = 200,
+        Output = 210,
+        Operation = 220,
+        ColorMaps = 230,
+        Grid = 240
     }
     /// <summary>
     /// Kind of data a block consumes or produces; groups blocks by what they pass on.
@@ -61,7 +69,11 @@ namespace OpenCVStudio_v0
         Number = 13,
         Scalar = 14,
         Rectangle = 15,
-        RotatedRectangle = 16
+        RotatedRectangle = 16,
+
+        // Kinds of the block list in BlockLibraryController (001).
+        Image2 = 17,
+        Passthrough = 18
     }
     public enum BlurTypeMode
     {
