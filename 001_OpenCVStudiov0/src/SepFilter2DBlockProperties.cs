@@ -1,19 +1,9 @@
-using System.ComponentModel;
-
 namespace OpenCVStudio_v0
 {
     /// <summary>
-    /// Holds the whole separable kernel as one parameter, parsed by SepFilterKernel.TryParse.
+    /// Holds the whole separable kernel as one parameter, a SepFilterKernel preset.
     /// </summary>
-    public sealed class SepFilter2DBlockProperties
+    public sealed partial class SepFilter2DBlockProperties
     {
-        [Category("Фильтр")]
-        [DisplayName("Ядро")]
-        public SepFilterKernel Kernel { get; set; } = new();
-
-        [Category("Блок")]
-        [ReadOnly(true)]
-        public string Name =>
-            OpenCvBlockCatalog.SepFilter2D.Title;
     }
 }

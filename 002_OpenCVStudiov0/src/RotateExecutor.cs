@@ -11,7 +11,7 @@ namespace OpenCVStudio_v0;
 /// расширения холста выход увеличивается до размера, вмещающего
 /// повёрнутое изображение целиком.
 /// </summary>
-public sealed class RotateExecutor : IImageBlockExecutor
+public sealed partial class RotateExecutor : IImageBlockExecutor
 {
     public string BlockType => "Rotate";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// PropertyGrid-объект параметров блока оператора Шарра.
 /// </summary>
-public sealed class ScharrBlockProperties
+public sealed partial class ScharrBlockProperties
 {
     /// <summary>
     /// These bounds must match those in ScharrExecutor, which checks stored values again.

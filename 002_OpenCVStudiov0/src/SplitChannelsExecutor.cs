@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Разделяет текущее изображение на отдельные каналы
     /// и создаёт ChannelCollection.
     /// </summary>
-    internal sealed class SplitChannelsExecutor :
+    internal sealed partial class SplitChannelsExecutor :
         IChannelCollectionBlockExecutor
     {
         public string BlockType => "SplitChannels";

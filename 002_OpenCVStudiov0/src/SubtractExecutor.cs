@@ -10,7 +10,7 @@ namespace OpenCVStudio_v0
     /// одинаковое количество каналов;
     /// одинаковый тип элементов.
     /// </summary>
-    internal sealed class SubtractExecutor
+    internal sealed partial class SubtractExecutor
         : TwoImagePipelineBlockExecutorBase
     {
         public override string BlockType => "Subtract";

@@ -2,7 +2,7 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
 
-public sealed class SubtractScalarExecutor : IImageBlockExecutor
+public sealed partial class SubtractScalarExecutor : IImageBlockExecutor
 {
     public string BlockType => "SubtractScalar";
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace OpenCVStudio_v0;
 
-public sealed class TranslateBlockProperties
+public sealed partial class TranslateBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;
