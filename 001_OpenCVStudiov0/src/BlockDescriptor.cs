@@ -1,7 +1,14 @@
 namespace OpenCVStudio_v0;
 
-public sealed class BlockDescriptor
+public sealed partial class BlockDescriptor
 {
+    /// <summary>
+    /// For object initialisers such as the block list of BlockLibraryController.
+    /// </summary>
+    public BlockDescriptor()
+    {
+    }
+
     /// <summary>
     /// Уникальный тип блока, совпадающий с именем вкладки .oning.
     /// Например: Resize, ApproxPolyDP.
@@ -57,22 +64,4 @@ public sealed class BlockDescriptor
     /// MaskImage, CameraMatrix, DistortionCoefficients, BrightnessMap, OffsetMap, ContourFilePath.
     /// </summary>
     public bool HasFileSelection { get; init; }
-
-    /// <summary>
-    /// Источник изображения для блоков SourceImage.
-    /// </summary>
-    public SourceImageSlot? SourceSlot { get; init; }
-
-    /// <summary>
-    /// True, если этот блок позволяет дропать изображения в лист.
-    /// </summary>
-    public bool IsImageSource { get; init; }
-
-    /// <summary>
-    /// Debug text in the form "Type [Category] In -&gt; Out".
-    /// </summary>
-    public override string ToString()
-    {
-        return $"{BlockType} [{Category}] {InputType} -> {OutputType}";
-    }
 }
