@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0;
 /// Блок конвейера.
 /// Загружает второе изображение и заменяет им вторую ветку PipelineContext.
 /// </summary>
-internal sealed class SecondImageSourceExecutor : IPipelineBlockExecutor
+internal sealed partial class SecondImageSourceExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "SecondImageSource";
 
