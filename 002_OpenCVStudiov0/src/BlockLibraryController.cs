@@ -1104,7 +1104,7 @@ public sealed partial class BlockLibraryController : IDisposable
                 break;
 
             case "ImageSave":
-                // A relative file name. The shown code does not resolve it against any directory.
+                // A relative file name, which ImageSaveExecutor resolves against the project folder.
                 projectManager.SetBlockParameter(block.Id,"FilePath","result.png");
                 projectManager.SetBlockParameter(block.Id,"JpegQuality",95);
                 break;

@@ -49,8 +49,10 @@ public sealed class ImageSaveExecutor : IImageBlockExecutor
             "JpegQuality",
             95);
 
-        // A bare file name gives an empty directory, so nothing is created and the file goes to
-        // the current working directory.
+        // A relative path is taken from the project folder, so the file is written into the
+        // project; an absolute path stays as it is.
+        filePath = Path.Combine(projectManager.CurrentProjectDirectory ?? string.Empty, filePath);
+
         string? directory = Path.GetDirectoryName(filePath);
 
         if (!string.IsNullOrWhiteSpace(directory))
