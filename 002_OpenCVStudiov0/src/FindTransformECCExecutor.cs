@@ -74,8 +74,11 @@ internal sealed class FindTransformECCExecutor : IPipelineBlockExecutor
 
         warpMatrix.Dispose();
 
-        context.ResultText =
-            $"ECC={ecc:F4}; X={shiftX:F2}; Y={shiftY:F2}; Angle={angle:F2}; Scale={scale:F4}";
+        if (projectManager.GetBlockParameter(block.Id, "ShowResult", true))
+        {
+            context.ResultText =
+                $"ECC={ecc:F4}; X={shiftX:F2}; Y={shiftY:F2}; Angle={angle:F2}; Scale={scale:F4}";
+        }
     }
 
     private static Mat CreateWarpMatrix(MotionTypes motionType)
