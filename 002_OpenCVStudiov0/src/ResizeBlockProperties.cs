@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// Property-grid wrapper for a Resize block. Width and height are stored even in ScalePercent
     /// mode, so switching modes restores them.
     /// </summary>
-    public sealed partial class ResizeBlockProperties
+    public sealed class ResizeBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

@@ -4,7 +4,7 @@ using Size = OpenCvSharp.Size;
 
 namespace OpenCVStudio_v0
 {
-    public sealed partial class ResizeExecutor : IImageBlockExecutor
+    public sealed class ResizeExecutor : IImageBlockExecutor
     {
         public string BlockType => "Resize";
 

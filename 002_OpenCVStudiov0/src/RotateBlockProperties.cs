@@ -10,7 +10,7 @@ using System.ComponentModel;
 /// выпадающие списки и диапазоны числовых значений. Отрицательное значение
 /// угла показывается как разрешённое и отображает направление поворота.
 /// </summary>
-public sealed partial class RotateBlockProperties
+public sealed class RotateBlockProperties
 {
     /// <summary>
     /// The property grid edits this object, and each setter writes straight through to the project,

@@ -11,7 +11,7 @@ namespace OpenCVStudio_v0;
 /// расширения холста выход увеличивается до размера, вмещающего
 /// повёрнутое изображение целиком.
 /// </summary>
-public sealed partial class RotateExecutor : IImageBlockExecutor
+public sealed class RotateExecutor : IImageBlockExecutor
 {
     public string BlockType => "Rotate";
 
@@ -146,10 +146,6 @@ public sealed partial class RotateExecutor : IImageBlockExecutor
         // Example: 100×50 at 90°, scale 1 gives 50×100.
         double cos = Math.Abs(rotationMatrix.At<double>(0, 0));
         double sin = Math.Abs(rotationMatrix.At<double>(0, 1));
-
-        // Rounded, so that cos 90° (6e-17, not 0) does not add a column through Math.Ceiling.
-        cos = Math.Round(cos, 12);
-        sin = Math.Round(sin, 12);
 
         // The outer Max keeps each side at least 1 pixel when the product rounds to zero.
         int width = Math.Max(

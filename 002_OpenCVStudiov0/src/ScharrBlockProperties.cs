@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// PropertyGrid-объект параметров блока оператора Шарра.
 /// </summary>
-public sealed partial class ScharrBlockProperties
+public sealed class ScharrBlockProperties
 {
     /// <summary>
     /// These bounds must match those in ScharrExecutor, which checks stored values again.

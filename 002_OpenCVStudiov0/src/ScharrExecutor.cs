@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Исполнитель блока оператора Шарра.
 /// </summary>
-public sealed partial class ScharrExecutor : IImageBlockExecutor
+public sealed class ScharrExecutor : IImageBlockExecutor
 {
     private const double MinimumScale = 0.000001;
     private const double MaximumScale = 10000.0;

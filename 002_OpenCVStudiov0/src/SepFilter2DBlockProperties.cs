@@ -6,7 +6,7 @@ using System.ComponentModel;
 /// <summary>
 /// Настройки блока разделяемого фильтра SepFilter2D.
 /// </summary>
-public sealed partial class SepFilter2DBlockProperties
+public sealed class SepFilter2DBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

@@ -6,7 +6,7 @@ using OpenCvSharp;
 /// <summary>
 /// Выполняет разделяемый линейный фильтр изображения.
 /// </summary>
-public sealed partial class SepFilter2DExecutor : IImageBlockExecutor
+public sealed class SepFilter2DExecutor : IImageBlockExecutor
 {
     public string BlockType => "SepFilter2D";
 

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// PropertyGrid отображает этот класс. Каждое изменение значения
     /// сразу записывается в блок конвейера и сохраняется в проекте.
     /// </summary>
-    public sealed partial class SimpleThresholdBlockProperties
+    public sealed class SimpleThresholdBlockProperties
     {
         /// <summary>
         /// projectManager is kept so every setter can write its change straight back to the

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Вызывает OpenCvSharp.Cv2.Threshold и возвращает
     /// только результат этой конкретной операции.
     /// </summary>
-    public sealed partial class SimpleThresholdExecutor : IImageBlockExecutor
+    public sealed class SimpleThresholdExecutor : IImageBlockExecutor
     {
         /// <summary>
         /// This string has to match the ProjectBlock.BlockType this executor is selected for.

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Все параметры безопасны с точки зрения OpenCV: проверка
     /// и нормализация выполняются при получении и записи значений.
     /// </summary>
-    public sealed partial class SobelBlockProperties
+    public sealed class SobelBlockProperties
     {
         /// <summary>
         /// These limits are copied in SobelExecutor; a change here must be made there too, or the

@@ -9,7 +9,7 @@ namespace OpenCVStudio_v0
     /// Для направления Both выполняется два вызова Cv2.Sobel
     /// и затем объединение абсолютных градиентов.
     /// </summary>
-    public sealed partial class SobelExecutor : IImageBlockExecutor
+    public sealed class SobelExecutor : IImageBlockExecutor
     {
         /// <summary>
         /// Same bounds as SobelBlockProperties, checked again here because stored values may never

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// The properties are read-only text for the editor; the block has no settings to store.
     /// </summary>
-    public sealed partial class SplitChannelsBlockProperties
+    public sealed class SplitChannelsBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock projectBlock;

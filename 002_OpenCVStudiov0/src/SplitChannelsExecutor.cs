@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Разделяет текущее изображение на отдельные каналы
     /// и создаёт ChannelCollection.
     /// </summary>
-    internal sealed partial class SplitChannelsExecutor :
+    internal sealed class SplitChannelsExecutor :
         IChannelCollectionBlockExecutor
     {
         public string BlockType => "SplitChannels";

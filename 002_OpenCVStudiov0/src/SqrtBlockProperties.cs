@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Блок не содержит настраиваемых параметров:
     /// он только отображает описание OpenCV-операции.
     /// </summary>
-    public sealed partial class SqrtBlockProperties
+    public sealed class SqrtBlockProperties
     {
         private readonly ProjectBlock projectBlock;
 

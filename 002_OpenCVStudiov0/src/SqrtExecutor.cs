@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0
     /// Использует OpenCvSharp.Cv2.Sqrt для получения
     /// квадратного корня каждого элемента Mat.
     /// </summary>
-    public sealed partial class SqrtExecutor : IImageBlockExecutor
+    public sealed class SqrtExecutor : IImageBlockExecutor
     {
         public string BlockType => "Sqrt";
 

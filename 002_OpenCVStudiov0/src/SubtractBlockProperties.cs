@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0
     /// Содержит только информацию об OpenCV-функции.
     /// Изменяемые параметры у данного блока отсутствуют.
     /// </summary>
-    public sealed partial class SubtractBlockProperties
+    public sealed class SubtractBlockProperties
     {
         /// <summary>
         /// The Mats are not held here; only descriptive text is exposed.

@@ -10,7 +10,7 @@ namespace OpenCVStudio_v0
     /// одинаковое количество каналов;
     /// одинаковый тип элементов.
     /// </summary>
-    internal sealed partial class SubtractExecutor
+    internal sealed class SubtractExecutor
         : TwoImagePipelineBlockExecutorBase
     {
         public override string BlockType => "Subtract";

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0;
 /// Класс не хранит состояние отдельно от ProjectManager.
 /// Каждое изменение свойства немедленно записывается в параметры блока текущего проекта.
 /// </summary>
-public sealed partial class SubtractScalarBlockProperties
+public sealed class SubtractScalarBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

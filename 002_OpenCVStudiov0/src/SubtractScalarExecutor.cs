@@ -2,7 +2,7 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
 
-public sealed partial class SubtractScalarExecutor : IImageBlockExecutor
+public sealed class SubtractScalarExecutor : IImageBlockExecutor
 {
     public string BlockType => "SubtractScalar";
 
@@ -43,7 +43,7 @@ public sealed partial class SubtractScalarExecutor : IImageBlockExecutor
             // value; a negative Value brightens.
             Cv2.Subtract(
                 input,
-                Scalar.All(value),
+                new Scalar(value),
                 output);
 
             if (output.Empty())

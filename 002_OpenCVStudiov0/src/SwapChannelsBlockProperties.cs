@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// View-model параметров SwapChannels: выбор каналов для обмена между двумя изображениями.
 /// Изменения сразу записываются в параметры блока через ProjectManager.
 /// </summary>
-public sealed partial class SwapChannelsBlockProperties
+public sealed class SwapChannelsBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Executor: разбивает два трёхканальных изображения на каналы,
 /// обменивает выбранные каналы между ними и передаёт результат в коллекцию каналов.
 /// </summary>
-internal sealed partial class SwapChannelsExecutor : IChannelCollectionBlockExecutor
+internal sealed class SwapChannelsExecutor : IChannelCollectionBlockExecutor
 {
     public string BlockType => "SwapChannels";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Типизированное представление параметров блока Thinning для PropertyGrid.
 /// Единственный обязательный параметр — алгоритм скелетизации.
 /// </summary>
-public sealed partial class ThinningBlockProperties
+public sealed class ThinningBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -8,7 +8,7 @@ namespace OpenCVStudio_v0;
 /// CvXImgProc.Thinning строит однопиксельный скелет бинарной маски.
 /// Вход должен быть одноканальным CV_8UC1.
 /// </summary>
-public sealed partial class ThinningExecutor : IImageBlockExecutor
+public sealed class ThinningExecutor : IImageBlockExecutor
 {
     public string BlockType => "Thinning";
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace OpenCVStudio_v0;
 
-public sealed partial class TranslateBlockProperties
+public sealed class TranslateBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Сдвигает изображение без поворота: dst(x,y) = src(x - shiftX, y - shiftY).
 /// </summary>
-public sealed partial class TranslateExecutor : IImageBlockExecutor
+public sealed class TranslateExecutor : IImageBlockExecutor
 {
     public string BlockType => "Translate";
 

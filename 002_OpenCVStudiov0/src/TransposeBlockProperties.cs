@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Типизированное представление параметров блока Transpose.
 /// Данный блок не имеет настраиваемых параметров.
 /// </summary>
-public sealed partial class TransposeBlockProperties
+public sealed class TransposeBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

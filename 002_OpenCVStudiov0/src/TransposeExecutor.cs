@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0
     /// Executor for the "Transpose" block: swaps rows and columns, so a W × H input yields an H × W
     /// output.
     /// </summary>
-    public sealed partial class TransposeExecutor : IImageBlockExecutor
+    public sealed class TransposeExecutor : IImageBlockExecutor
     {
         public string BlockType
         {
