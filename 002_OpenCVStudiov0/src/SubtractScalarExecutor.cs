@@ -43,7 +43,7 @@ public sealed class SubtractScalarExecutor : IImageBlockExecutor
             // value; a negative Value brightens.
             Cv2.Subtract(
                 input,
-                new Scalar(value),
+                Scalar.All(value),
                 output);
 
             if (output.Empty())
