@@ -147,6 +147,10 @@ public sealed class RotateExecutor : IImageBlockExecutor
         double cos = Math.Abs(rotationMatrix.At<double>(0, 0));
         double sin = Math.Abs(rotationMatrix.At<double>(0, 1));
 
+        // Rounded, so that cos 90° (6e-17, not 0) does not add a column through Math.Ceiling.
+        cos = Math.Round(cos, 12);
+        sin = Math.Round(sin, 12);
+
         // The outer Max keeps each side at least 1 pixel when the product rounds to zero.
         int width = Math.Max(
             1,
