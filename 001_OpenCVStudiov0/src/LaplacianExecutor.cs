@@ -2,65 +2,8 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0
 {
-    /// <summary>
-    /// Runs the Laplacian on an input image. The result is always a CV_64F matrix, and the caller
-    /// owns it.
-    /// </summary>
-    public sealed class LaplacianExecutor : IImageBlockExecutor
+    public sealed partial class LaplacianExecutor : IImageBlockExecutor
     {
-        public string BlockType => "Laplacian";
-
-        /// <summary>
-        /// Defaults apply only when a parameter was never stored: kernel 1, scale 1, delta 0, gray
-        /// conversion on, constant border.
-        /// </summary>
-        public Mat Execute(
-            Mat input,
-            ProjectBlock block,
-            ProjectManager projectManager)
-        {
-            int kernelSize = projectManager.GetBlockParameter(
-                block.Id,
-                "KernelSize",
-                1);
-
-            double scale = projectManager.GetBlockParameter(
-                block.Id,
-                "Scale",
-                1.0);
-
-            double delta = projectManager.GetBlockParameter(
-                block.Id,
-                "Delta",
-                0.0);
-
-            bool convertToGray = projectManager.GetBlockParameter(
-                block.Id,
-                "ConvertToGray",
-                true);
-
-            RotateBorderMode borderMode = projectManager.GetBlockParameter(
-                block.Id,
-                "BorderMode",
-                RotateBorderMode.Constant);
-
-            // Any kernel size outside {1, 3, 5, 7} becomes 1 before the OpenCV call.
-            kernelSize = NormalizeKernelSize(kernelSize);
-
-            using Mat source = NormalizeInput(
-                input,
-                convertToGray);
-
-            // The source Mat is a temporary copy and is disposed on return, so the result must
-            // never alias it.
-            return CalculateLaplacian(
-                source,
-                kernelSize,
-                scale,
-                delta,
-                borderMode);
-        }
-
         /// <summary>
         /// Returns 1 for any size that is not 1, 3, 5 or 7. For example, 4 gives 1, not 3 or 5.
         /// </summary>

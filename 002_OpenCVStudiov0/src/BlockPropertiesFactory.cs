@@ -185,6 +185,7 @@ public static class BlockPropertiesFactory
             "ImageSave"         => new ImageSaveBlockProperties(projectManager, projectBlock),
 
             "MixChannels" => new MixChannelsBlockProperties(projectManager, projectBlock),
+            "Lut" => new LutBlockProperties(projectManager, projectBlock),
             
             "Transpose"     => new TransposeBlockProperties(projectManager, projectBlock),
             "CopyMakeBorder" => new CopyMakeBorderBlockProperties(projectManager, projectBlock),

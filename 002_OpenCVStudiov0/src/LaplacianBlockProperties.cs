@@ -10,7 +10,7 @@ namespace OpenCVStudio_v0;
 /// в PipelineSettings через ProjectManager.SetBlockParameter().
 /// Расчёт выполняется отдельно в LaplacianExecutor.
 /// </summary>
-public sealed class LaplacianBlockProperties
+public sealed partial class LaplacianBlockProperties
 {
     /// <summary>
     /// Scale must stay positive: zero would blank the output, and the bounds match those in

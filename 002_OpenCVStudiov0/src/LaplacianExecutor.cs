@@ -12,7 +12,7 @@ namespace OpenCVStudio_v0;
 /// Изображение CV_16S не публикуется в конвейер, счётчик ссылок
 /// OpenCV Mat освобождается внутри этого метода.
 /// </summary>
-public sealed class LaplacianExecutor : IImageBlockExecutor
+public sealed partial class LaplacianExecutor : IImageBlockExecutor
 {
     /// <summary>
     /// Must equal the bounds in LaplacianBlockProperties; the check is repeated here because stored

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Свойства блока Lut.
 /// Управляет режимом применения таблицы преобразования яркости.
 /// </summary>
-public sealed class LutBlockProperties
+public sealed partial class LutBlockProperties
 {
     private readonly ProjectManager projectManager;
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Блок Lut.
 /// Применяет таблицу поиска к входному изображению.
 /// </summary>
-public sealed class LutExecutor : IImageBlockExecutor
+public sealed partial class LutExecutor : IImageBlockExecutor
 {
     public string BlockType => "Lut";
 

@@ -5,7 +5,7 @@ using Size = OpenCvSharp.Size;
 
 namespace OpenCVStudio_v0
 {
-    public sealed class MagnitudeBlockProperties
+    public sealed partial class MagnitudeBlockProperties
     {
         private readonly ProjectManager projectManager;
         private readonly ProjectBlock block;
@@ -105,7 +105,7 @@ namespace OpenCVStudio_v0
         public string Name => block.Name;
     }
 
-    public sealed class MagnitudeExecutor : IImageBlockExecutor
+    public sealed partial class MagnitudeExecutor : IImageBlockExecutor
     {
         public string BlockType => "Magnitude";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Property-grid view of one median-blur block. Reads and writes the "KernelSize" parameter through
 /// the project manager, so edits made here are what the executor sees on the next run.
 /// </summary>
-public sealed class MedianBlurBlockProperties
+public sealed partial class MedianBlurBlockProperties
 {
     private const int MinimumKernelSize = 3;
     private const int MaximumKernelSize = 99;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Image-in, image-out block that applies Cv2.MedianBlur. The caller owns the returned Mat.
 /// </summary>
-public sealed class MedianBlurExecutor : IImageBlockExecutor
+public sealed partial class MedianBlurExecutor : IImageBlockExecutor
 {
     private const int MinimumKernelSize = 3;
     private const int MaximumKernelSize = 99;

@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0;
 /// Descriptive, read-only text for the merge block. It has no editable parameters and keeps no
 /// state beyond the references it is given.
 /// </summary>
-public sealed class MergeChannelsBlockProperties
+public sealed partial class MergeChannelsBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Turns the context's channel collection back into a single BGR image and replaces the context
 /// image with it.
 /// </summary>
-internal sealed class MergeChannelsExecutor : IChannelCollectionBlockExecutor
+internal sealed partial class MergeChannelsExecutor : IChannelCollectionBlockExecutor
 {
     public string BlockType => "MergeChannels";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Read-only grid view for the MinAreaRect block. The project manager is null-checked but not kept,
 /// because this block has no parameters.
 /// </summary>
-public sealed class MinAreaRectBlockProperties
+public sealed partial class MinAreaRectBlockProperties
 {
     private readonly ProjectBlock projectBlock;
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Needs contours from an earlier FindContours block. Stores one rotated rectangle per contour in
 /// the context.
 /// </summary>
-internal sealed class MinAreaRectExecutor : IPipelineBlockExecutor
+internal sealed partial class MinAreaRectExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "MinAreaRect";
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Read-only grid view for the MinEnclosingCircle block. It has no parameters, so the project
 /// manager is only null-checked.
 /// </summary>
-public sealed class MinEnclosingCircleBlockProperties
+public sealed partial class MinEnclosingCircleBlockProperties
 {
     private readonly ProjectBlock block;
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Needs contours from FindContours. Computes one enclosing circle per contour, keeping index
 /// order.
 /// </summary>
-internal sealed class MinEnclosingCircleExecutor : IPipelineBlockExecutor
+internal sealed partial class MinEnclosingCircleExecutor : IPipelineBlockExecutor
 {
     public string BlockType => "MinEnclosingCircle";
 

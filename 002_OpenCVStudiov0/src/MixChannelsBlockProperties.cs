@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Grid view of the three MixChannels mappings. Each output channel N copies the input channel
 /// stored in ChannelN.
 /// </summary>
-public sealed class MixChannelsBlockProperties
+public sealed partial class MixChannelsBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Reorders the three channels of one image. Channels can repeat; mapping 0, 0, 0 copies input
 /// channel 0 into all three outputs.
 /// </summary>
-public sealed class MixChannelsExecutor :
+public sealed partial class MixChannelsExecutor :
     IImageBlockExecutor
 {
     public string BlockType =>
@@ -63,7 +63,12 @@ public sealed class MixChannelsExecutor :
             channel2,
             block);
 
-        Mat output = new Mat();
+        // The output is allocated with the input's type, because MixChannels writes into an
+        // existing Mat.
+        Mat output = new Mat(
+            input.Rows,
+            input.Cols,
+            input.Type());
 
         try
         {
@@ -76,8 +81,6 @@ public sealed class MixChannelsExecutor :
                 channel2, 2
             };
 
-            // The output Mat is created empty here, and Cv2.MixChannels is called on it without
-            // allocating it first.
             Cv2.MixChannels(
                 new[] { input },
                 new[] { output },

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Lets one morphology executor serve several block types, each one tied to a fixed operation.
 /// </summary>
-internal sealed class MorphologyBlockExecutorAdapter : IImageBlockExecutor
+internal sealed partial class MorphologyBlockExecutorAdapter : IImageBlockExecutor
 {
     private readonly string blockType;
     private readonly MorphologyOperationMode operation;

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Editable settings for a morphology block: operation, kernel shape and size, and number of
 /// iterations, all persisted per block.
 /// </summary>
-public sealed class MorphologyBlockProperties
+public sealed partial class MorphologyBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

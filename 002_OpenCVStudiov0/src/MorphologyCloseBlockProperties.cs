@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Static descriptive text for the Close operation. It has no editable parameters of its own.
 /// </summary>
-public sealed class MorphologyCloseBlockProperties
+public sealed partial class MorphologyCloseBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

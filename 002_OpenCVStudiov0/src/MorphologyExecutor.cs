@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0;
 /// Runs one of the OpenCV morphology operations on the single input image, using a structuring
 /// element built from the block's stored shape and odd kernel size.
 /// </summary>
-public sealed class MorphologyExecutor : IImageBlockExecutor
+public sealed partial class MorphologyExecutor : IImageBlockExecutor
 {
     public string BlockType => "Morphology";
 

@@ -4,7 +4,7 @@ namespace OpenCVStudio_v0;
 /// Describes the gradient variant of morphology for the property grid. Parameters lists the same
 /// names the executor reads.
 /// </summary>
-public sealed class MorphologyGradientBlockProperties
+public sealed partial class MorphologyGradientBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -3,7 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Describes the two-input Multiply block for the property grid. All of its text is read-only.
 /// </summary>
-public sealed class MultiplyBlockProperties
+public sealed partial class MultiplyBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

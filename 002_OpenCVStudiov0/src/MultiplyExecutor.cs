@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// 2 → 1
 /// Cv2.Multiply
 /// </summary>
-internal sealed class MultiplyExecutor
+internal sealed partial class MultiplyExecutor
     : TwoImagePipelineBlockExecutorBase
 {
     /// <summary>

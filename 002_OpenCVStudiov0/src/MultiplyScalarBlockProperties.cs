@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace OpenCVStudio_v0;
 
-public sealed class MultiplyScalarBlockProperties
+public sealed partial class MultiplyScalarBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

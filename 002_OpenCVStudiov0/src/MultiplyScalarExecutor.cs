@@ -2,7 +2,7 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
 
-public sealed class MultiplyScalarExecutor :
+public sealed partial class MultiplyScalarExecutor :
     IImageBlockExecutor
 {
     public string BlockType => "MultiplyScalar";
@@ -42,9 +42,7 @@ public sealed class MultiplyScalarExecutor :
 
         try
         {
-            // Scalar(scale) fills only the first channel and leaves the others 0, so on
-            // multichannel images only channel 0 is scaled.
-            var multiplier = new Scalar(scale);
+            var multiplier = Scalar.All(scale);
 
             Cv2.Multiply(input, multiplier, output);
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace OpenCVStudio_v0;
 
-public sealed class NormalizeBlockProperties
+public sealed partial class NormalizeBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -2,7 +2,7 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
 
-public sealed class NormalizeExecutor : IImageBlockExecutor
+public sealed partial class NormalizeExecutor : IImageBlockExecutor
 {
     public string BlockType => "Normalize";
 

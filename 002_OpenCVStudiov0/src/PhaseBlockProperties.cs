@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Grid view of the Phase block settings. The setters adjust sizes to the values the executor
 /// accepts and then save them.
 /// </summary>
-public sealed class PhaseBlockProperties
+public sealed partial class PhaseBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock block;

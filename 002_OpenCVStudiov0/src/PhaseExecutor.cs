@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Computes the per-pixel gradient direction and scales the angle into an 8-bit image for display.
 /// </summary>
-public sealed class PhaseExecutor : IImageBlockExecutor
+public sealed partial class PhaseExecutor : IImageBlockExecutor
 {
     public string BlockType => "Phase";
 

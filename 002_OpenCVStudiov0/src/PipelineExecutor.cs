@@ -151,6 +151,7 @@ namespace OpenCVStudio_v0
             RegisterImageExecutor(new GammaCorrectionExecutor());
             RegisterImageExecutor(new NormalizeExecutor());
             RegisterImageExecutor(new LutExecutor());
+            RegisterImageExecutor(new MixChannelsExecutor());
             RegisterImageExecutor(new TransposeExecutor());
             RegisterImageExecutor(new InvertExecutor());
             RegisterImageExecutor(new ResizeExecutor());

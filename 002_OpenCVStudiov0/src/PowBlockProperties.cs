@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Предоставляет настраиваемые параметры блока Pow
 /// для отображения в PropertyGrid.
 /// </summary>
-public sealed class PowBlockProperties
+public sealed partial class PowBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;

@@ -5,7 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Возводит значения пикселей входного изображения в заданную степень.
 /// </summary>
-public sealed class PowExecutor : IImageBlockExecutor
+public sealed partial class PowExecutor : IImageBlockExecutor
 {
     public string BlockType => "Pow";
 

@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Предоставляет свойства блока PyrDown для отображения
 /// и редактирования в сетке свойств.
 /// </summary>
-public sealed class PyrDownBlockProperties
+public sealed partial class PyrDownBlockProperties
 {
     /// <summary>
     /// Each level roughly halves width and height, so 8 levels shrinks 1024 pixels to about 4.

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// Halves an image the configured number of times (1 to 8) with the chosen border mode and
     /// returns a new Mat owned by the caller.
     /// </summary>
-    public sealed class PyrDownExecutor : IImageBlockExecutor
+    public sealed partial class PyrDownExecutor : IImageBlockExecutor
     {
         private const int MinimumLevels = 1;
         private const int MaximumLevels = 8;

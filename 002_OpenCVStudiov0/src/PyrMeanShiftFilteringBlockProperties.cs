@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// Property-grid wrapper for a mean-shift block. It caches each parameter and writes it back to
     /// the project only when the value changes.
     /// </summary>
-    public sealed class PyrMeanShiftFilteringBlockProperties
+    public sealed partial class PyrMeanShiftFilteringBlockProperties
     {
         private const double MinimumSpatialRadius = 1;
         private const double MaximumSpatialRadius = 300;

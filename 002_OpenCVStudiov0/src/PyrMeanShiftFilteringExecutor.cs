@@ -3,7 +3,7 @@ using OpenCvSharp;
 
 namespace OpenCVStudio_v0
 {
-    public sealed class PyrMeanShiftFilteringExecutor : IImageBlockExecutor
+    public sealed partial class PyrMeanShiftFilteringExecutor : IImageBlockExecutor
     {
         public string BlockType => "PyrMeanShiftFiltering";
 

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// Property-grid wrapper for a PyrUp block. Levels are limited to 1–6 and the border mode must
     /// be Reflect101, matching PyrUpExecutor.
     /// </summary>
-    public sealed class PyrUpBlockProperties
+    public sealed partial class PyrUpBlockProperties
     {
         private const int MinimumLevels = 1;
         /// <summary>

@@ -7,7 +7,7 @@ namespace OpenCVStudio_v0
     /// Doubles the image size the configured number of times and returns a new Mat owned by the
     /// caller. Each level is checked beforehand against size limits.
     /// </summary>
-    public sealed class PyrUpExecutor : IImageBlockExecutor
+    public sealed partial class PyrUpExecutor : IImageBlockExecutor
     {
         private const int MinimumLevels = 1;
         private const int MaximumLevels = 6;
