@@ -67,7 +67,7 @@ public sealed partial class MorphologyBlockProperties
     // ============================================================
 
     [Category("Операция")]
-    [DisplayName("Операция")]
+    [DisplayName("Тип операции")]
     [Description("Тип морфологической обработки.")]
     public MorphologyOperationMode Operation
     {

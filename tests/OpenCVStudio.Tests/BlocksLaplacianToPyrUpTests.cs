@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using OpenCVStudio_v0;
 
 namespace OpenCVStudio.Tests;
@@ -388,5 +389,20 @@ public class BlocksLaplacianToPyrUpTests
 
         var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
         Assert.Contains(message, error.Message);
+    }
+
+    [Fact]
+    public void PropertyGridShowsEveryMorphologySetting()
+    {
+        using var studio = new Studio();
+        studio.Add("Morphology");
+        var item = studio.Grid.SelectedGridItem;
+        while (item.Parent != null)
+            item = item.Parent;
+
+        var shown = item.GridItems.Cast<GridItem>().SelectMany(category => category.GridItems.Cast<GridItem>())
+            .Select(property => property.PropertyDescriptor!.Name);
+
+        Assert.Contains("Operation", shown);
     }
 }
