@@ -5,5 +5,12 @@ namespace OpenCVStudio_v0
     /// </summary>
     public sealed partial class MorphologyCloseBlockProperties
     {
+        /// <summary>
+        /// Close always dilates first and then erodes, so small dark gaps get filled.
+        /// </summary>
+        public string Operation
+            => "Сначала применяется MORPH_DILATE, " +
+               "потом MORPH_ERODE. Порядок " +
+               "выполнения фиксирован.";
     }
 }

@@ -5,5 +5,12 @@ namespace OpenCVStudio_v0
     /// </summary>
     public sealed partial class MorphologyGradientBlockProperties
     {
+        /// <summary>
+        /// The difference is dilation minus erosion, so flat areas become 0 and edges stay bright.
+        /// </summary>
+        public string Operation
+            => "Вычисляется разность " +
+               "расширенного и сужённого " +
+               "изображения.";
     }
 }

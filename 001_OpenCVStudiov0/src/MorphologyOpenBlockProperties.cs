@@ -5,5 +5,12 @@ namespace OpenCVStudio_v0
     /// </summary>
     public sealed partial class MorphologyOpenBlockProperties
     {
+        /// <summary>
+        /// Open always erodes first and then dilates, so small bright specks are removed.
+        /// </summary>
+        public string Operation
+            => "Сначала применяется MORPH_ERODE, " +
+               "потом MORPH_DILATE. Порядок " +
+               "выполнения фиксирован.";
     }
 }

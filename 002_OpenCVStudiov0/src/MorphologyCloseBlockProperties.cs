@@ -43,7 +43,4 @@ public sealed partial class MorphologyCloseBlockProperties
     /// </summary>
     public string Parameters =>
         "KernelWidth, KernelHeight, KernelShape, Iterations";
-
-    public string Operation =>
-        "Close";
 }

@@ -36,9 +36,4 @@ public sealed partial class MorphologyOpenBlockProperties
 
     public string Parameters =>
         "KernelWidth, KernelHeight, KernelShape, Iterations";
-
-    /// <summary>
-    /// This label is display text only and stores nothing.
-    /// </summary>
-    public string Operation => "Open";
 }
