@@ -392,7 +392,7 @@ public class BlocksLaplacianToPyrUpTests
     }
 
     [Fact]
-    public void PropertyGridShowsEveryMorphologySetting()
+    public void PropertyGridShowsTheMorphologyOperationUnderMono()
     {
         using var studio = new Studio();
         studio.Add("Morphology");
