@@ -1,6 +1,9 @@
 using System.Windows.Forms;
 using OpenCVStudio_v0;
 
+// Mono's Windows Forms crashes when test classes build Studio controls on parallel threads.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace OpenCVStudio.Tests;
 
 /// <summary>
