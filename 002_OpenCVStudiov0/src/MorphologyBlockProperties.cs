@@ -6,7 +6,7 @@ namespace OpenCVStudio_v0;
 /// Editable settings for a morphology block: operation, kernel shape and size, and number of
 /// iterations, all persisted per block.
 /// </summary>
-public sealed class MorphologyBlockProperties
+public sealed partial class MorphologyBlockProperties
 {
     private readonly ProjectManager projectManager;
     private readonly ProjectBlock projectBlock;
@@ -67,7 +67,7 @@ public sealed class MorphologyBlockProperties
     // ============================================================
 
     [Category("Операция")]
-    [DisplayName("Операция")]
+    [DisplayName("Тип операции")]
     [Description("Тип морфологической обработки.")]
     public MorphologyOperationMode Operation
     {
