@@ -29,7 +29,7 @@ public class BlocksAbsToBoxFilterTests
     {
         using var studio = new Studio();
         using var input = Studio.Square();
-        using var second = Plain(100);
+        using var second = Studio.Filled(Scalar.All(100));
         studio.AddSource(input);
         studio.AddSource(second, "SecondImageSource");
         studio.Add("AbsDiff");
@@ -62,7 +62,7 @@ public class BlocksAbsToBoxFilterTests
     {
         using var studio = new Studio();
         using var input = Studio.Square();
-        using var second = Plain(100);
+        using var second = Studio.Filled(Scalar.All(100));
         studio.AddSource(input);
         studio.AddSource(second, "SecondImageSource");
         studio.Add("Add");
@@ -110,7 +110,7 @@ public class BlocksAbsToBoxFilterTests
     {
         using var studio = new Studio();
         using var input = Studio.Square();
-        using var second = Plain(100);
+        using var second = Studio.Filled(Scalar.All(100));
         studio.AddSource(input);
         studio.AddSource(second, "SecondImageSource");
         var block = studio.Add("AddWeighted");
@@ -173,7 +173,7 @@ public class BlocksAbsToBoxFilterTests
     public void ApproxPolyDPLeavesFewPointsOfACircle()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         Cv2.Circle(input, new Point(32, 32), 20, Scalar.All(255), -1);
         studio.AddSource(input);
         studio.Add("CvtColor");
@@ -234,7 +234,7 @@ public class BlocksAbsToBoxFilterTests
     {
         using var studio = new Studio();
         using var input = Studio.Square();
-        using var second = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        using var second = Studio.Filled(Scalar.All(0));
         using (var left = second.ColRange(0, 32))
             left.SetTo(Scalar.All(255));
         studio.AddSource(input);
@@ -300,7 +300,7 @@ public class BlocksAbsToBoxFilterTests
     public void BoxFilterWithoutNormalizingSumsTheWindow()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(10));
+        using var input = Studio.Filled(Scalar.All(10));
         studio.AddSource(input);
         var block = studio.Add("BoxFilter");
         studio.Set(block, "Normalize", false);
@@ -381,7 +381,7 @@ public class BlocksAbsToBoxFilterTests
     public void TwoImageBlocksUseTheMainImageWhenThereIsNoSecond(string blockType, byte expected)
     {
         using var studio = new Studio();
-        using var input = Plain(100);
+        using var input = Studio.Filled(Scalar.All(100));
         studio.AddSource(input);
         studio.Add(blockType);
 
@@ -410,7 +410,7 @@ public class BlocksAbsToBoxFilterTests
         var sizeError = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
         Assert.Contains("размеры", sizeError.Message);
 
-        studio.Manager.AddBlockImage(second.Id, WriteImage(studio, input), "second_source");
+        studio.Choose(second, input);
         var grey = studio.Add("CvtColor");
         studio.Manager.MoveBlockUp(grey.Id);
 
@@ -434,14 +434,5 @@ public class BlocksAbsToBoxFilterTests
         var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
 
         Assert.Contains(hint, error.Message);
-    }
-
-    private static Mat Plain(int value) => new(64, 64, MatType.CV_8UC3, Scalar.All(value));
-
-    private static string WriteImage(Studio studio, Mat image)
-    {
-        string path = Path.Combine(studio.Folder, Guid.NewGuid().ToString("N") + ".png");
-        Cv2.ImWrite(path, image);
-        return path;
     }
 }

@@ -12,7 +12,7 @@ public class BlocksBrightnessToDivideTests
     public void BrightnessContrastAddsTheBrightnessToEveryPixel()
     {
         using var studio = new Studio();
-        using var input = Uniform(100, 100, 100);
+        using var input = Studio.Filled(new Scalar(100, 100, 100));
         studio.AddSource(input);
         studio.Set(studio.Add("BrightnessContrast"), "Brightness", 50.0);
 
@@ -41,8 +41,8 @@ public class BlocksBrightnessToDivideTests
     public void ChannelSelectorHandsOnTheChosenChannelOfEachImage()
     {
         using var studio = new Studio();
-        using var first = Uniform(10, 20, 200);
-        using var second = Uniform(50, 60, 70);
+        using var first = Studio.Filled(new Scalar(10, 20, 200));
+        using var second = Studio.Filled(new Scalar(50, 60, 70));
         studio.AddSource(first);
         studio.AddSource(second, "SecondImageSource");
         var selector = studio.Add("ChannelSelector");
@@ -83,7 +83,7 @@ public class BlocksBrightnessToDivideTests
     public void ColorChannelGivesTheValueChannelOfHsv()
     {
         using var studio = new Studio();
-        using var input = Uniform(40, 120, 200);
+        using var input = Studio.Filled(new Scalar(40, 120, 200));
         studio.AddSource(input);
         var block = studio.Add("ColorChannel");
         studio.Set(block, "ColorSpace", ColorSpaceMode.HSV);
@@ -131,7 +131,7 @@ public class BlocksBrightnessToDivideTests
     public void ContourFilterDropsTheSmallContour()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         input[new Rect(4, 4, 30, 30)].SetTo(Scalar.All(255));
         input[new Rect(50, 50, 6, 6)].SetTo(Scalar.All(255));
         studio.AddSource(input);
@@ -150,7 +150,7 @@ public class BlocksBrightnessToDivideTests
     public void ConvertScaleAbsScalesThePixels()
     {
         using var studio = new Studio();
-        using var input = Uniform(100, 100, 100);
+        using var input = Studio.Filled(new Scalar(100, 100, 100));
         studio.AddSource(input);
         studio.Set(studio.Add("ConvertScaleAbs"), "Alpha", 2.0);
 
@@ -249,7 +249,7 @@ public class BlocksBrightnessToDivideTests
     public void CvtColorConvertsToHsv()
     {
         using var studio = new Studio();
-        using var input = Uniform(255, 0, 0);
+        using var input = Studio.Filled(new Scalar(255, 0, 0));
         studio.AddSource(input);
         studio.Set(studio.Add("CvtColor"), "ConversionMode", ColorConversionMode.BgrToHsv);
 
@@ -302,8 +302,8 @@ public class BlocksBrightnessToDivideTests
     public void DivideDividesTheFirstImageByTheSecond()
     {
         using var studio = new Studio();
-        using var first = Uniform(200, 100, 30);
-        using var second = Uniform(50, 3, 0);
+        using var first = Studio.Filled(new Scalar(200, 100, 30));
+        using var second = Studio.Filled(new Scalar(50, 3, 0));
         studio.AddSource(first);
         studio.AddSource(second, "SecondImageSource");
         studio.Add("Divide");
@@ -422,15 +422,12 @@ public class BlocksBrightnessToDivideTests
         Assert.IsType<T>(error.InnerException);
     }
 
-    private static Mat Uniform(byte blue, byte green, byte red)
-        => new(64, 64, MatType.CV_8UC3, new Scalar(blue, green, red));
-
     /// <summary>
     /// A white U on black: its contour has eight corners, its convex hull four.
     /// </summary>
     private static Mat UShape()
     {
-        var image = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        var image = Studio.Filled(Scalar.All(0));
         image[new Rect(10, 10, 41, 41)].SetTo(Scalar.All(255));
         image[new Rect(20, 10, 21, 31)].SetTo(Scalar.All(0));
         return image;

@@ -9,9 +9,6 @@ namespace OpenCVStudio.Tests;
 /// </summary>
 public class BlocksLaplacianToPyrUpTests
 {
-    private static Mat Filled(Scalar color, int size = 64)
-        => new(size, size, MatType.CV_8UC3, color);
-
     private static int WhitePixels(Mat image)
     {
         using var gray = image.Channels() == 1 ? image.Clone() : image.CvtColor(ColorConversionCodes.BGR2GRAY);
@@ -67,7 +64,7 @@ public class BlocksLaplacianToPyrUpTests
     public void MedianBlurRemovesASinglePixelOfNoise()
     {
         using var studio = new Studio();
-        using var input = Filled(Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         input.Set(20, 20, new Vec3b(255, 255, 255));
         studio.AddSource(input);
         studio.Set(studio.Add("MedianBlur"), "KernelSize", 3);
@@ -81,7 +78,7 @@ public class BlocksLaplacianToPyrUpTests
     public void MergeChannelsAfterSplitChannelsRebuildsTheSplitImage()
     {
         using var studio = new Studio();
-        using var input = Filled(new Scalar(10, 20, 30));
+        using var input = Studio.Filled(new Scalar(10, 20, 30));
         studio.AddSource(input);
         studio.Add("SplitChannels");
         studio.Set(studio.Add("Lut"), "Mode", LutMode.Invert);
@@ -114,7 +111,7 @@ public class BlocksLaplacianToPyrUpTests
     public void MinEnclosingCircleCountsOneCirclePerContour()
     {
         using var studio = new Studio();
-        using var input = Filled(Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         Cv2.Circle(input, new OpenCvSharp.Point(15, 15), 5, Scalar.All(255), -1);
         Cv2.Circle(input, new OpenCvSharp.Point(45, 45), 8, Scalar.All(255), -1);
         studio.AddSource(input);
@@ -131,7 +128,7 @@ public class BlocksLaplacianToPyrUpTests
     public void MixChannelsCopiesTheChosenInputChannels()
     {
         using var studio = new Studio();
-        using var input = Filled(new Scalar(10, 20, 30));
+        using var input = Studio.Filled(new Scalar(10, 20, 30));
         studio.AddSource(input);
         studio.Set(studio.Add("MixChannels"), "Channel2", 1);
 
@@ -200,8 +197,8 @@ public class BlocksLaplacianToPyrUpTests
     public void MultiplyMultipliesTheMainImageByTheSecond()
     {
         using var studio = new Studio();
-        using var first = Filled(Scalar.All(10));
-        using var second = Filled(new Scalar(2, 3, 4));
+        using var first = Studio.Filled(Scalar.All(10));
+        using var second = Studio.Filled(new Scalar(2, 3, 4));
         studio.AddSource(first);
         studio.AddSource(second, "SecondImageSource");
         studio.Add("Multiply");
@@ -215,7 +212,7 @@ public class BlocksLaplacianToPyrUpTests
     public void MultiplyScalarScalesEveryChannel()
     {
         using var studio = new Studio();
-        using var input = Filled(new Scalar(10, 20, 30));
+        using var input = Studio.Filled(new Scalar(10, 20, 30));
         studio.AddSource(input);
         studio.Set(studio.Add("MultiplyScalar"), "Scale", 2.0);
 
@@ -260,7 +257,7 @@ public class BlocksLaplacianToPyrUpTests
     public void PowRaisesEachValueToThePower()
     {
         using var studio = new Studio();
-        using var input = Filled(Scalar.All(10));
+        using var input = Studio.Filled(Scalar.All(10));
         studio.AddSource(input);
         studio.Set(studio.Add("Pow"), "Power", 2.0);
 
@@ -286,7 +283,7 @@ public class BlocksLaplacianToPyrUpTests
     public void PyrMeanShiftFilteringFlattensSmallColourDifferences()
     {
         using var studio = new Studio();
-        using var input = Filled(Scalar.All(100));
+        using var input = Studio.Filled(Scalar.All(100));
         input.Set(20, 20, new Vec3b(110, 110, 110));
         studio.AddSource(input);
         studio.Set(studio.Add("PyrMeanShiftFiltering"), "ColorRadius", 30.0);
@@ -352,7 +349,7 @@ public class BlocksLaplacianToPyrUpTests
     {
         using (var studio = new Studio())
         {
-            using var input = Filled(Scalar.All(10));
+            using var input = Studio.Filled(Scalar.All(10));
             studio.AddSource(input);
             studio.Add("Multiply");
 
@@ -363,8 +360,8 @@ public class BlocksLaplacianToPyrUpTests
 
         using (var studio = new Studio())
         {
-            using var first = Filled(Scalar.All(10));
-            using var second = Filled(Scalar.All(2), 32);
+            using var first = Studio.Filled(Scalar.All(10));
+            using var second = Studio.Filled(Scalar.All(2), 32);
             studio.AddSource(first);
             studio.AddSource(second, "SecondImageSource");
             studio.Add("Multiply");

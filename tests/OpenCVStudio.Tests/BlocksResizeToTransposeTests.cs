@@ -173,7 +173,7 @@ public class BlocksResizeToTransposeTests
     public void ThinningLeavesAOnePixelSkeletonOfAThickBar()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         Cv2.Rectangle(input, new Rect(10, 20, 44, 10), Scalar.All(255), -1);
         studio.AddSource(input);
         studio.Add("SimpleThreshold");

@@ -101,7 +101,7 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
     public void EqualizeHistSpreadsALowContrastPictureOverTheWholeRangeInGrey()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(100));
+        using var input = Studio.Filled(Scalar.All(100));
         Cv2.Rectangle(input, new Rect(16, 16, 32, 32), Scalar.All(150), -1);
         studio.AddSource(input);
         studio.Set(studio.Add("EqualizeHist"), "ConvertToGray", true);
@@ -149,7 +149,7 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
     public void NonLocalMeansSmoothsNoise(string blockType)
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(128));
+        using var input = Studio.Filled(Scalar.All(128));
         using (var noise = new Mat(64, 64, MatType.CV_8UC3))
         {
             Cv2.Randn(noise, Scalar.All(0), Scalar.All(20));
@@ -183,7 +183,7 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
     public void FitEllipseFindsTheCentreAndAxesOfADisc()
     {
         using var studio = new Studio();
-        using var input = new Mat(64, 64, MatType.CV_8UC3, Scalar.All(0));
+        using var input = Studio.Filled(Scalar.All(0));
         Cv2.Ellipse(input, new Point(30, 34), new Size(20, 10), 0, 0, 360, Scalar.All(255), -1);
         studio.AddSource(input);
         studio.Add("ExtractChannel");

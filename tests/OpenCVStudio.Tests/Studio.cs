@@ -37,10 +37,18 @@ internal sealed class Studio : IDisposable
     public ProjectBlock AddSource(Mat image, string blockType = "ImageSource")
     {
         var block = Add(blockType);
+        Choose(block, image);
+        return block;
+    }
+
+    /// <summary>
+    /// Gives a source block an image, as its 📁 button does.
+    /// </summary>
+    public void Choose(ProjectBlock source, Mat image)
+    {
         string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".png");
         Cv2.ImWrite(path, image);
-        Manager.AddBlockImage(block.Id, path, blockType == "ImageSource" ? "main_source" : "second_source");
-        return block;
+        Manager.AddBlockImage(source.Id, path, source.BlockType == "ImageSource" ? "main_source" : "second_source");
     }
 
     /// <summary>
@@ -51,6 +59,12 @@ internal sealed class Studio : IDisposable
         var target = BlockPropertiesFactory.Create(Manager, block);
         target.GetType().GetProperty(property)!.SetValue(target, value);
     }
+
+    /// <summary>
+    /// A square colour picture of one colour.
+    /// </summary>
+    public static Mat Filled(Scalar color, int size = 64)
+        => new(size, size, MatType.CV_8UC3, color);
 
     /// <summary>
     /// A black square picture with a white square in its middle.
