@@ -2,7 +2,6 @@
 // here): only ToBitmap(Mat), which MainForm calls, written for this project.
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Runtime.InteropServices;
 
 namespace OpenCvSharp.Extensions;
 
@@ -21,16 +20,9 @@ public static class BitmapConverter
                 $"Преобразование в Bitmap поддерживает 8-битные изображения с 1, 3 или 4 каналами, получено {src.Type()}.");
         }
 
-        using var colour = new Mat();
-
-        if (src.Channels() == 1)
-        {
-            Cv2.CvtColor(src, colour, ColorConversionCodes.GRAY2BGR);
-        }
-        else
-        {
-            src.CopyTo(colour);
-        }
+        // A grey image is widened to BGR; a colour image is copied straight from the source.
+        using var converted = src.Channels() == 1 ? src.CvtColor(ColorConversionCodes.GRAY2BGR) : null;
+        var colour = converted ?? src;
 
         var format = colour.Channels() == 4 ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb;
         var bitmap = new Bitmap(colour.Width, colour.Height, format);
@@ -38,14 +30,9 @@ public static class BitmapConverter
 
         try
         {
-            int rowBytes = colour.Width * colour.Channels();
-            var row = new byte[rowBytes];
-
-            for (int y = 0; y < colour.Height; y++)
-            {
-                Marshal.Copy(colour.Ptr(y), row, 0, rowBytes);
-                Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, rowBytes);
-            }
+            // A Mat over the bitmap's own rows, so OpenCV copies the pixels once, stride and all.
+            using var target = Mat.FromPixelData(colour.Height, colour.Width, colour.Type(), data.Scan0, data.Stride);
+            colour.CopyTo(target);
         }
         finally
         {
