@@ -47,7 +47,11 @@ public sealed partial class PowExecutor : IImageBlockExecutor
 
         try
         {
-            Cv2.Pow(input, power, result);
+            // A fractional power needs a floating-point image; the result goes back to the input's type.
+            using Mat floatImage = new();
+            input.ConvertTo(floatImage, MatType.CV_32F);
+            Cv2.Pow(floatImage, power, floatImage);
+            floatImage.ConvertTo(result, input.Type());
 
             if (result.Empty())
             {

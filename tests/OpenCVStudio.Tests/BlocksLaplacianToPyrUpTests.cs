@@ -253,17 +253,21 @@ public class BlocksLaplacianToPyrUpTests
         Assert.InRange(result.Image.At<byte>(15, 32), (byte)63, (byte)64);
     }
 
-    [Fact]
-    public void PowRaisesEachValueToThePower()
+    [Theory]
+    [InlineData(2.0, 10, 100, 255)]
+    [InlineData(0.5, 100, 10, 16)]
+    public void PowRaisesEachValueToThePower(double power, int gray, byte expectedGray, byte expectedWhite)
     {
         using var studio = new Studio();
-        using var input = Studio.Filled(Scalar.All(10));
+        using var input = Studio.Filled(Scalar.All(gray));
+        Cv2.Rectangle(input, new Rect(16, 16, 32, 32), Scalar.All(255), -1);
         studio.AddSource(input);
-        studio.Set(studio.Add("Pow"), "Power", 2.0);
+        studio.Set(studio.Add("Pow"), "Power", power);
 
         using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(new Vec3b(100, 100, 100), result.Image.At<Vec3b>(5, 5));
+        Assert.Equal(new Vec3b(expectedGray, expectedGray, expectedGray), result.Image.At<Vec3b>(5, 5));
+        Assert.Equal(new Vec3b(expectedWhite, expectedWhite, expectedWhite), result.Image.At<Vec3b>(32, 32));
     }
 
     [Fact]
