@@ -1,7 +1,8 @@
 namespace OpenCVStudio_v0;
 
 /// <summary>
-/// Help text for the AddWeighted block and its Alpha, Beta and Gamma weights.
+/// Read-only help text for the AddWeighted block; the Alpha, Beta and Gamma values themselves are
+/// not edited through this class.
 /// </summary>
 public sealed partial class AddWeightedBlockProperties
 {
@@ -35,25 +36,6 @@ public sealed partial class AddWeightedBlockProperties
 
     public string Parameters =>
         "Alpha, Beta, Gamma";
-
-    // The defaults match the ones AddWeightedExecutor reads.
-    public double Alpha
-    {
-        get => projectManager.GetBlockParameter(projectBlock.Id, "Alpha", 0.5);
-        set => projectManager.SetBlockParameter(projectBlock.Id, "Alpha", value);
-    }
-
-    public double Beta
-    {
-        get => projectManager.GetBlockParameter(projectBlock.Id, "Beta", 0.5);
-        set => projectManager.SetBlockParameter(projectBlock.Id, "Beta", value);
-    }
-
-    public double Gamma
-    {
-        get => projectManager.GetBlockParameter(projectBlock.Id, "Gamma", 0.0);
-        set => projectManager.SetBlockParameter(projectBlock.Id, "Gamma", value);
-    }
 
     public string InputCount =>
         "2 изображения → 1 изображение";

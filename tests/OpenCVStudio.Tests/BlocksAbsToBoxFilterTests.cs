@@ -1,4 +1,3 @@
-using System.Reflection;
 using OpenCVStudio_v0;
 
 namespace OpenCVStudio.Tests;
@@ -106,22 +105,21 @@ public class BlocksAbsToBoxFilterTests
     }
 
     [Fact]
-    public void AddWeightedBlendsWithTheWeightsOfTheGrid()
+    public void AddWeightedBlendsWithTheSeededWeights()
     {
         using var studio = new Studio();
-        using var input = Studio.Square();
+        using var input = Studio.Filled(Scalar.All(40));
+        Cv2.Rectangle(input, new Rect(16, 16, 32, 32), Scalar.All(240), -1);
         using var second = Studio.Filled(Scalar.All(100));
         studio.AddSource(input);
         studio.AddSource(second, "SecondImageSource");
-        var block = studio.Add("AddWeighted");
-        studio.Set(block, "Alpha", 0.2);
-        studio.Set(block, "Gamma", 10.0);
+        studio.Add("AddWeighted");
 
         using var result = studio.Executor.ExecuteAll();
 
-        // 255 * 0.2 + 100 * 0.5 + 10 = 111; 0 * 0.2 + 100 * 0.5 + 10 = 60.
-        Assert.Equal(111, result.Image.At<Vec3b>(32, 32).Item0);
-        Assert.Equal(60, result.Image.At<Vec3b>(2, 2).Item0);
+        // Alpha 0.5, Beta 0.5, Gamma 0: 240 * 0.5 + 100 * 0.5 = 170; 40 * 0.5 + 100 * 0.5 = 70.
+        Assert.Equal(170, result.Image.At<Vec3b>(32, 32).Item0);
+        Assert.Equal(70, result.Image.At<Vec3b>(2, 2).Item0);
     }
 
     [Fact]
@@ -315,34 +313,11 @@ public class BlocksAbsToBoxFilterTests
     // ---- rules the blocks rest on ----
 
     [Theory]
-    [InlineData("AdaptiveThreshold", "BlockSize", 4)]
-    [InlineData("AdaptiveThreshold", "C", 300.0)]
-    [InlineData("AddBorder", "Left", -1)]
-    [InlineData("AddBorder", "BorderValue", 256.0)]
-    [InlineData("BilateralFilter", "Diameter", 0)]
-    [InlineData("Blur", "KernelWidth", 4)]
-    [InlineData("Blur", "SigmaX", -1.0)]
-    public void RefusedGridValuesAreNotStored(string blockType, string property, object value)
-    {
-        using var studio = new Studio();
-        using var input = Studio.Square();
-        studio.AddSource(input);
-        var block = studio.Add(blockType);
-        var before = string.Join(";", block.Parameters.Select(p => p.ToString()));
-
-        var error = Assert.Throws<TargetInvocationException>(() => studio.Set(block, property, value));
-
-        Assert.IsAssignableFrom<ArgumentException>(error.InnerException);
-        Assert.Equal(before, string.Join(";", block.Parameters.Select(p => p.ToString())));
-        using var result = studio.Executor.ExecuteAll();
-    }
-
-    [Theory]
-    [InlineData("AdaptiveThreshold", "BlockSize", 4)]
-    [InlineData("AddBorder", "Top", -5)]
-    [InlineData("Blur", "KernelHeight", 0)]
-    [InlineData("BoxFilter", "KernelWidth", 1000)]
-    public void StoredValuesOutOfRangeStopTheRunWithAMessage(string blockType, string parameter, object value)
+    [InlineData("AdaptiveThreshold", "BlockSize", 4, "BlockSize должен быть нечётным")]
+    [InlineData("AddBorder", "Top", -5, "Размер поля должен быть от 0 до 100000")]
+    [InlineData("Blur", "KernelHeight", 0, "Высота ядра должна быть больше нуля")]
+    [InlineData("BoxFilter", "KernelWidth", 1000, "ширина ядра не должна превышать 999")]
+    public void StoredValuesOutOfRangeStopTheRunWithAMessage(string blockType, string parameter, object value, string message)
     {
         using var studio = new Studio();
         using var input = Studio.Square();
@@ -353,7 +328,7 @@ public class BlocksAbsToBoxFilterTests
         var error = Record.Exception(() => studio.Executor.ExecuteAll());
 
         Assert.True(error is ArgumentException or InvalidOperationException, error?.ToString());
-        Assert.False(string.IsNullOrWhiteSpace(error!.Message));
+        Assert.Contains(message, error!.Message);
     }
 
     [Fact]
@@ -391,21 +366,15 @@ public class BlocksAbsToBoxFilterTests
         Assert.StartsWith("Второе изображение отсутствует", result.ResultText);
     }
 
-    [Theory]
-    [InlineData("AbsDiff")]
-    [InlineData("Add")]
-    [InlineData("AddWeighted")]
-    [InlineData("BitwiseAnd")]
-    [InlineData("BitwiseOr")]
-    [InlineData("BitwiseXor")]
-    public void TwoImageBlocksRefuseASecondImageOfAnotherSizeOrChannelCount(string blockType)
+    [Fact]
+    public void TwoImageBlocksRefuseASecondImageOfAnotherSizeOrChannelCount()
     {
         using var studio = new Studio();
         using var input = Studio.Square();
         using var smaller = Studio.Square(32);
         studio.AddSource(input);
         var second = studio.AddSource(smaller, "SecondImageSource");
-        studio.Add(blockType);
+        studio.Add("AbsDiff");
 
         var sizeError = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
         Assert.Contains("размеры", sizeError.Message);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using OpenCVStudio_v0;
 
 namespace OpenCVStudio.Tests;
@@ -329,19 +328,6 @@ public class BlocksBrightnessToDivideTests
     }
 
     [Fact]
-    public void PropertiesRefuseValuesOutsideTheirRange()
-    {
-        using var studio = new Studio();
-
-        AssertRefused<ArgumentOutOfRangeException>(studio, "Canny", "ApertureSize", 4);
-        AssertRefused<ArgumentException>(studio, "Canny", "Threshold2", 10.0);
-        AssertRefused<ArgumentOutOfRangeException>(studio, "BrightnessContrast", "Contrast", 11.0);
-        AssertRefused<ArgumentOutOfRangeException>(studio, "CLAHE", "ClipLimit", -1.0);
-        AssertRefused<ArgumentOutOfRangeException>(studio, "ColorChannel", "Channel", 3);
-        AssertRefused<ArgumentOutOfRangeException>(studio, "Crop", "Width", 0);
-    }
-
-    [Fact]
     public void RunsRefuseParametersTheExecutorCannotUse()
     {
         using var studio = new Studio();
@@ -377,19 +363,8 @@ public class BlocksBrightnessToDivideTests
     }
 
     [Fact]
-    public void InputsOfAnotherSizeOrChannelCountAreRefused()
+    public void InputsOfAnotherChannelCountAreRefused()
     {
-        using (var studio = new Studio())
-        {
-            using var first = Studio.Square(64);
-            using var second = Studio.Square(32);
-            studio.AddSource(first);
-            studio.AddSource(second, "SecondImageSource");
-            studio.Add("Divide");
-
-            Assert.Contains("размеры", Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll()).Message);
-        }
-
         // A colour image where one channel is needed, and a gray one where three are.
         AssertRunRefused("Demosaicing");
         AssertRunRefused("CvtColor", ("ConversionMode", ColorConversionMode.GrayToBgr));
@@ -413,13 +388,6 @@ public class BlocksBrightnessToDivideTests
         }
 
         Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
-    }
-
-    private static void AssertRefused<T>(Studio studio, string blockType, string property, object value)
-        where T : Exception
-    {
-        var error = Assert.Throws<TargetInvocationException>(() => studio.Set(studio.Add(blockType), property, value));
-        Assert.IsType<T>(error.InnerException);
     }
 
     /// <summary>

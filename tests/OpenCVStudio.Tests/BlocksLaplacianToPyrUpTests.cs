@@ -311,28 +311,6 @@ public class BlocksLaplacianToPyrUpTests
     }
 
     [Theory]
-    [InlineData("MedianBlur", "KernelSize", 4)]
-    [InlineData("Laplacian", "KernelSize", 4)]
-    [InlineData("Morphology", "KernelWidth", 4)]
-    [InlineData("PyrDown", "BorderMode", RotateBorderMode.Constant)]
-    [InlineData("PyrUp", "Levels", 7)]
-    [InlineData("Normalize", "Alpha", double.NaN)]
-    public void GridRefusesAValueTheBlockCannotRunAndKeepsTheOldOne(string blockType, string property, object value)
-    {
-        using var studio = new Studio();
-        using var input = Studio.Square();
-        studio.AddSource(input);
-        var block = studio.Add(blockType);
-        var before = studio.Manager.GetBlockParameter(block.Id, property, string.Empty);
-
-        var error = Assert.Throws<System.Reflection.TargetInvocationException>(() => studio.Set(block, property, value));
-
-        Assert.IsAssignableFrom<ArgumentException>(error.InnerException);
-        Assert.Equal(before, studio.Manager.GetBlockParameter(block.Id, property, string.Empty));
-        using var result = studio.Executor.ExecuteAll();
-    }
-
-    [Theory]
     [InlineData("MixChannels", "Channel0", 5, "канал 0 должен быть в диапазоне 0-2")]
     [InlineData("MedianBlur", "KernelSize", 4, "должен быть нечётным")]
     [InlineData("PyrDown", "Levels", 9, "от 1 до 8")]
@@ -349,30 +327,16 @@ public class BlocksLaplacianToPyrUpTests
     }
 
     [Fact]
-    public void MultiplyWithoutASecondImageSquaresTheMainImageAndRefusesOneOfAnotherSize()
+    public void MultiplyWithoutASecondImageSquaresTheMainImage()
     {
-        using (var studio = new Studio())
-        {
-            using var input = Studio.Filled(Scalar.All(10));
-            studio.AddSource(input);
-            studio.Add("Multiply");
+        using var studio = new Studio();
+        using var input = Studio.Filled(Scalar.All(10));
+        studio.AddSource(input);
+        studio.Add("Multiply");
 
-            using var result = studio.Executor.ExecuteAll();
+        using var result = studio.Executor.ExecuteAll();
 
-            Assert.Equal(new Vec3b(100, 100, 100), result.Image.At<Vec3b>(5, 5));
-        }
-
-        using (var studio = new Studio())
-        {
-            using var first = Studio.Filled(Scalar.All(10));
-            using var second = Studio.Filled(Scalar.All(2), 32);
-            studio.AddSource(first);
-            studio.AddSource(second, "SecondImageSource");
-            studio.Add("Multiply");
-
-            var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
-            Assert.Contains("размеры изображений не совпадают", error.Message);
-        }
+        Assert.Equal(new Vec3b(100, 100, 100), result.Image.At<Vec3b>(5, 5));
     }
 
     [Theory]

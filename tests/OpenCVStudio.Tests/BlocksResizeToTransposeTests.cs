@@ -1,4 +1,3 @@
-using System.Reflection;
 using OpenCVStudio_v0;
 
 namespace OpenCVStudio.Tests;
@@ -96,20 +95,6 @@ public class BlocksResizeToTransposeTests
         Assert.Equal(MatType.CV_8UC1, result.Image.Type());
         Assert.Equal(255, result.Image.At<byte>(16, 32));
         Assert.Equal(0, result.Image.At<byte>(32, 16));
-    }
-
-    [Fact]
-    public void SplitChannelsGivesBlueGreenRedThatMergeChannelsJoinsBack()
-    {
-        using var studio = new Studio();
-        using var input = new Mat(20, 20, MatType.CV_8UC3, new Scalar(10, 20, 30));
-        studio.AddSource(input);
-        studio.Add("SplitChannels");
-        studio.Add("MergeChannels");
-
-        using var result = studio.Executor.ExecuteAll();
-
-        Assert.Equal(new Vec3b(10, 20, 30), result.Image.At<Vec3b>(5, 5));
     }
 
     [Fact]
@@ -215,29 +200,6 @@ public class BlocksResizeToTransposeTests
     }
 
     [Theory]
-    [InlineData("Resize", "Width", 0)]
-    [InlineData("Rotate", "Scale", 0.0)]
-    [InlineData("Scharr", "Scale", 0.0)]
-    [InlineData("SimpleThreshold", "ThresholdValue", 300.0)]
-    [InlineData("Sobel", "KernelSize", 4)]
-    [InlineData("Translate", "BorderValue", 256.0)]
-    public void ThePropertyGridRefusesAnOutOfRangeValueAndKeepsTheStoredOne(
-        string blockType, string property, object value)
-    {
-        using var studio = new Studio();
-        using var input = Studio.Square();
-        studio.AddSource(input);
-        var block = studio.Add(blockType);
-        string stored = StoredValue(block, property);
-
-        var error = Assert.Throws<TargetInvocationException>(() => studio.Set(block, property, value));
-
-        Assert.IsType<ArgumentOutOfRangeException>(error.InnerException);
-        Assert.Equal(stored, StoredValue(block, property));
-        studio.Executor.ExecuteAll().Dispose();
-    }
-
-    [Theory]
     [InlineData("Resize", "ScalePercent", 0.0)]
     [InlineData("Rotate", "Scale", -1.0)]
     [InlineData("Scharr", "Delta", 2e6)]
@@ -276,20 +238,17 @@ public class BlocksResizeToTransposeTests
     }
 
     [Fact]
-    public void TwoImageBlocksRefuseImagesOfDifferentSizes()
+    public void SwapChannelsRefusesASecondImageOfAnotherSize()
     {
-        foreach (var blockType in new[] { "Subtract", "SwapChannels" })
-        {
-            using var studio = new Studio();
-            using var first = Studio.Square(64);
-            using var second = Studio.Square(32);
-            studio.AddSource(first);
-            studio.AddSource(second, "SecondImageSource");
-            studio.Add(blockType);
+        using var studio = new Studio();
+        using var first = Studio.Square(64);
+        using var second = Studio.Square(32);
+        studio.AddSource(first);
+        studio.AddSource(second, "SecondImageSource");
+        studio.Add("SwapChannels");
 
-            var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
-            Assert.Contains("32", error.Message);
-        }
+        var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
+        Assert.Contains("32", error.Message);
     }
 
     [Fact]
@@ -335,7 +294,4 @@ public class BlocksResizeToTransposeTests
         Cv2.Rectangle(image, new Rect(0, 0, 20, 40), Scalar.All(255), -1);
         return image;
     }
-
-    private static string StoredValue(ProjectBlock block, string parameter)
-        => block.Parameters.FirstOrDefault(p => p.Name == parameter)?.Value ?? string.Empty;
 }

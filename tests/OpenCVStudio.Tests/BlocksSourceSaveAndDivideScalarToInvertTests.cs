@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using OpenCVStudio_v0;
 
@@ -11,8 +10,6 @@ namespace OpenCVStudio.Tests;
 /// </summary>
 public class BlocksSourceSaveAndDivideScalarToInvertTests
 {
-    private static Mat Run(Studio studio) => studio.Executor.ExecuteAll().Image;
-
     /// <summary>
     /// A black picture with a white ring: a square whose middle is black again.
     /// </summary>
@@ -56,11 +53,11 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         var save = studio.Add("ImageSave");
         studio.Set(save, "FilePath", Path.Combine("out", "saved.bmp"));
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
         string file = Path.Combine(studio.Manager.CurrentProjectDirectory!, "out", "saved.bmp");
         Assert.Equal("BM", File.ReadAllText(file).Substring(0, 2));
-        Assert.Equal(255, result.At<Vec3b>(32, 32).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(32, 32).Item0);
     }
 
     [Fact]
@@ -71,9 +68,9 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("DivideScalar"), "Scale", 2.0);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.InRange(result.At<Vec3b>(32, 32).Item0, (byte)127, (byte)128);
+        Assert.InRange(result.Image.At<Vec3b>(32, 32).Item0, (byte)127, (byte)128);
     }
 
     [Fact]
@@ -106,10 +103,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("EqualizeHist"), "ConvertToGray", true);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(MatType.CV_8UC1, result.Type());
-        Cv2.MinMaxLoc(result, out double min, out double max);
+        Assert.Equal(MatType.CV_8UC1, result.Image.Type());
+        Cv2.MinMaxLoc(result.Image, out double min, out double max);
         Assert.Equal((0.0, 255.0), (min, max));
     }
 
@@ -123,10 +120,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.Set(erode, "KernelWidth", 5);
         studio.Set(erode, "KernelHeight", 5);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(0, result.At<Vec3b>(32, 17).Item0);
-        Assert.Equal(255, result.At<Vec3b>(32, 18).Item0);
+        Assert.Equal(0, result.Image.At<Vec3b>(32, 17).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(32, 18).Item0);
     }
 
     [Fact]
@@ -137,10 +134,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("ExtractChannel"), "ChannelIndex", 2);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(MatType.CV_8UC1, result.Type());
-        Assert.Equal(30, result.At<byte>(4, 4));
+        Assert.Equal(MatType.CV_8UC1, result.Image.Type());
+        Assert.Equal(30, result.Image.At<byte>(4, 4));
     }
 
     [Theory]
@@ -158,10 +155,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add(blockType), "H", 30f);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
         Cv2.MeanStdDev(input, out _, out Scalar before);
-        Cv2.MeanStdDev(result, out _, out Scalar after);
+        Cv2.MeanStdDev(result.Image, out _, out Scalar after);
         Assert.True(after.Val0 < before.Val0 / 2, $"{before.Val0} -> {after.Val0}");
     }
 
@@ -173,10 +170,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("Filter2D"), "Kernel", Filter2DKernel.Edge);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(0, result.At<Vec3b>(32, 32).Item0);
-        Assert.Equal(255, result.At<Vec3b>(32, 16).Item0);
+        Assert.Equal(0, result.Image.At<Vec3b>(32, 32).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(32, 16).Item0);
     }
 
     [Fact]
@@ -206,10 +203,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("Flip"), "Mode", ImageFlipMode.Vertical);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(0, result.At<Vec3b>(0, 0).Item0);
-        Assert.Equal(255, result.At<Vec3b>(7, 0).Item0);
+        Assert.Equal(0, result.Image.At<Vec3b>(0, 0).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(7, 0).Item0);
     }
 
     [Fact]
@@ -220,9 +217,9 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("GammaCorrection"), "Gamma", 2.0);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(128, result.At<Vec3b>(4, 4).Item0);
+        Assert.Equal(128, result.Image.At<Vec3b>(4, 4).Item0);
     }
 
     [Fact]
@@ -237,11 +234,11 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.Set(patch, "Width", 20);
         studio.Set(patch, "Height", 10);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(new Size(20, 10), result.Size());
-        Assert.Equal(0, result.At<Vec3b>(5, 2).Item0);
-        Assert.Equal(255, result.At<Vec3b>(5, 17).Item0);
+        Assert.Equal(new Size(20, 10), result.Image.Size());
+        Assert.Equal(0, result.Image.At<Vec3b>(5, 2).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(5, 17).Item0);
     }
 
     [Fact]
@@ -253,11 +250,11 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Set(studio.Add("InRange"), "Lower2", 200.0);
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(MatType.CV_8UC1, result.Type());
-        Assert.Equal(255, result.At<byte>(0, 0));
-        Assert.Equal(0, result.At<byte>(0, 7));
+        Assert.Equal(MatType.CV_8UC1, result.Image.Type());
+        Assert.Equal(255, result.Image.At<byte>(0, 0));
+        Assert.Equal(0, result.Image.At<byte>(0, 7));
     }
 
     [Fact]
@@ -268,30 +265,10 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         studio.AddSource(input);
         studio.Add("Invert");
 
-        using var result = Run(studio);
+        using var result = studio.Executor.ExecuteAll();
 
-        Assert.Equal(0, result.At<Vec3b>(32, 32).Item0);
-        Assert.Equal(255, result.At<Vec3b>(0, 0).Item0);
-    }
-
-    [Fact]
-    public void PropertiesRefuseValuesTheOperationCannotTake()
-    {
-        using var studio = new Studio();
-        using var input = Studio.Square();
-        studio.AddSource(input);
-        var gamma = studio.Add("GammaCorrection");
-        var blur = studio.Add("GaussianBlur");
-
-        var refusals = new[]
-        {
-            Assert.Throws<TargetInvocationException>(() => studio.Set(gamma, "Gamma", 0.0)),
-            Assert.Throws<TargetInvocationException>(() => studio.Set(blur, "KernelWidth", 4)),
-        };
-
-        Assert.All(refusals, refusal => Assert.IsAssignableFrom<ArgumentException>(refusal.InnerException));
-        using var result = Run(studio);
-        Assert.Equal(255, result.At<Vec3b>(32, 32).Item0);
+        Assert.Equal(0, result.Image.At<Vec3b>(32, 32).Item0);
+        Assert.Equal(255, result.Image.At<Vec3b>(0, 0).Item0);
     }
 
     [Theory]

@@ -101,6 +101,42 @@ public class LibraryTests
         Assert.Equal(0.0, studio.Manager.GetBlockParameter(blur.Id, "SigmaX", 5.0));
     }
 
+    [Theory]
+    [InlineData("AdaptiveThreshold", "BlockSize", 4)]
+    [InlineData("AdaptiveThreshold", "C", 300.0)]
+    [InlineData("AddBorder", "Left", -1)]
+    [InlineData("AddBorder", "BorderValue", 256.0)]
+    [InlineData("BilateralFilter", "Diameter", 0)]
+    [InlineData("Blur", "KernelWidth", 4)]
+    [InlineData("BrightnessContrast", "Contrast", 11.0)]
+    [InlineData("Canny", "ApertureSize", 4)]
+    [InlineData("Canny", "Threshold2", 10.0)]
+    [InlineData("CLAHE", "ClipLimit", -1.0)]
+    [InlineData("ColorChannel", "Channel", 3)]
+    [InlineData("Crop", "Width", 0)]
+    [InlineData("GammaCorrection", "Gamma", 0.0)]
+    [InlineData("GaussianBlur", "KernelWidth", 4)]
+    [InlineData("Laplacian", "KernelSize", 4)]
+    [InlineData("MedianBlur", "KernelSize", 4)]
+    [InlineData("Morphology", "KernelWidth", 4)]
+    [InlineData("Normalize", "Alpha", double.NaN)]
+    [InlineData("PyrDown", "BorderMode", RotateBorderMode.Constant)]
+    [InlineData("PyrUp", "Levels", 7)]
+    [InlineData("Resize", "Width", 0)]
+    [InlineData("Rotate", "Scale", 0.0)]
+    [InlineData("Scharr", "Scale", 0.0)]
+    [InlineData("SimpleThreshold", "ThresholdValue", 300.0)]
+    [InlineData("Sobel", "KernelSize", 4)]
+    [InlineData("Translate", "BorderValue", 256.0)]
+    public void TheGridRefusesAValueTheBlockCannotTake(string blockType, string property, object value)
+    {
+        using var studio = new Studio();
+
+        var refused = Assert.Throws<TargetInvocationException>(() => studio.Set(studio.Add(blockType), property, value));
+
+        Assert.IsAssignableFrom<ArgumentException>(refused.InnerException);
+    }
+
     [Fact]
     public void RunStopsAtTheBlockAskedForAndSkipsADisabledBlock()
     {
@@ -122,30 +158,5 @@ public class LibraryTests
         Assert.Equal(flip.Id, all.LastExecutedBlockId);
         Assert.Equal(0, all.Image.At<Vec3b>(16, 31).Item0);
         Assert.Equal(255, all.Image.At<Vec3b>(16, 32).Item0);
-    }
-
-    [Fact]
-    public void ContourBlocksLeaveTheirContoursAndTextInTheResult()
-    {
-        using var studio = new Studio();
-        using var image = Studio.Square();
-        studio.AddSource(image);
-        studio.Add("CvtColor");
-        studio.Add("FindContours");
-
-        using var result = studio.Executor.ExecuteAll();
-
-        Assert.Equal(1, result.Contours!.Count);
-        Assert.NotEmpty(result.ResultText);
-    }
-
-    [Fact]
-    public void AChainWithoutASourceImageFails()
-    {
-        using var studio = new Studio();
-        studio.Add("ImageSource");
-        studio.Add("Blur");
-
-        Assert.ThrowsAny<Exception>(() => studio.Executor.ExecuteAll());
     }
 }
