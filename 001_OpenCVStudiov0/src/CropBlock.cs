@@ -100,10 +100,11 @@ public sealed partial class CropExecutor : IImageBlockExecutor
             height);
 
         // The region Mat shares memory with the input. Clone makes the output independent of later
-        // changes to the input.
-        return new Mat(
+        // changes to the input, and the region itself is released on return.
+        using var region = new Mat(
             input,
-            rectangle).Clone();
+            rectangle);
+        return region.Clone();
     }
 
     /// <summary>

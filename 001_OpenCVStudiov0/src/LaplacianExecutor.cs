@@ -201,15 +201,16 @@ namespace OpenCVStudio_v0
         }
 
         /// <summary>
-        /// Only one-channel 16S input is accepted. Any other channel count throws before the data
-        /// is read.
+        /// A one-channel 16S input is divided element by element below; a colour one is converted
+        /// with the same quarter scale, every channel alike.
         /// </summary>
         private static Mat ConvertSigned16ToFloat64(Mat signed16)
         {
             if (signed16.Channels() != 1)
             {
-                throw new InvalidOperationException(
-                    "Для корректного деления Лапласиана на четыре поддерживается одноканальное входное изображение.");
+                Mat convertedChannels = new Mat();
+                signed16.ConvertTo(convertedChannels, MatType.CV_64FC(signed16.Channels()), 1 / 4.0);
+                return convertedChannels;
             }
 
             int rows = signed16.Rows;

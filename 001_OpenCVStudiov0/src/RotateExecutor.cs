@@ -57,17 +57,18 @@ namespace OpenCVStudio_v0
             // Используем полную геометрию поворота,
             // чтобы достичь результирующего размера:
             //
-            // W = ceil(w * abs(cos(θ)) + h * abs(sin(θ)))
-            // H = ceil(w * abs(sin(θ)) + h * abs(cos(θ)))
+            // W = ceil(s * (w * abs(cos(θ)) + h * abs(sin(θ))))
+            // H = ceil(s * (w * abs(sin(θ)) + h * abs(cos(θ))))
             //
             // для положительного и отрицательного углов.
 
             var radians = angle * Math.PI / 180.0;
 
             // Absolute values keep the bounding box the same for +θ and -θ, e.g. 30° and -30° give
-            // the same size.
-            var cosine = Math.Abs(Math.Cos(radians));
-            var sine = Math.Abs(Math.Sin(radians));
+            // the same size. The scale enlarges the box with the image, and rounding keeps cos 90°
+            // (6e-17, not 0) from adding a column through Math.Ceiling.
+            var cosine = Math.Round(Math.Abs(Math.Cos(radians)) * scale, 12);
+            var sine = Math.Round(Math.Abs(Math.Sin(radians)) * scale, 12);
 
             // E.g. 400x200 at 90°: cos 0, sin 1, so the output is 200x400. The result is clamped
             // to at least 1.
@@ -129,7 +130,7 @@ namespace OpenCVStudio_v0
                     new Size(outputWidth, outputHeight),
                     OpenCvExpressionHelper.ToInterpolationFlags(interpolation),
                     (BorderTypes)OpenCvExpressionHelper.ToBorderType(borderMode),
-                    new Scalar(borderValue));
+                    Scalar.All(borderValue));
 
                 if (rotated.Empty())
                     throw new InvalidOperationException(

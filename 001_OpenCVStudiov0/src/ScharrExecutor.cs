@@ -168,14 +168,14 @@ namespace OpenCVStudio_v0
                     throw new InvalidOperationException(
                         "Не удалось объединить результаты Scharr.");
 
-                if (input.Channels() == 1)
+                if (input.Channels() == 1 || !convertToGray)
                 {
                     var result0 = gray.Clone();
                     return result0;
                 }
 
-                // The gray blend is turned into 4 channels for colour input, whatever the source
-                // channel count was.
+                // The gray blend of a converted colour input is turned into 4 channels, whatever
+                // the source channel count was; without conversion the blend keeps the channels.
                 using (var result = new Mat())
                 {
                     Cv2.CvtColor(

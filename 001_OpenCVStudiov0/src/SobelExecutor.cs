@@ -180,8 +180,9 @@ namespace OpenCVStudio_v0
                     throw new InvalidOperationException(
                         "Не удалось объединить результаты Собеля.");
 
-                // Colour input gets a 4-channel gray result; one-channel input stays one channel.
-                if (input.Channels() == 1)
+                // Colour input converted to gray gets a 4-channel gray result; one-channel input, or
+                // colour input kept unconverted, keeps its channels.
+                if (input.Channels() == 1 || !convertToGray)
                 {
                     var result0 = gray.Clone();
                     return result0;

@@ -29,9 +29,11 @@ namespace OpenCVStudio_v0
 
             using var result = new Mat();
 
-            // OpenCV's Sqrt works on floating-point matrices, so integer input fails inside the
-            // call.
-            Cv2.Sqrt(input, result);
+            // OpenCV's Sqrt works on floating-point matrices, so the input is converted first and
+            // the result converted back to the input's type.
+            input.ConvertTo(result, MatType.CV_32F);
+            Cv2.Sqrt(result, result);
+            result.ConvertTo(result, input.Type());
 
             if (result.Empty())
                 throw new InvalidOperationException(

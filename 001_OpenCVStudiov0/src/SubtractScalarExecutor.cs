@@ -47,7 +47,7 @@ namespace OpenCVStudio_v0
 
                 Cv2.Subtract(
                     source,
-                    new Scalar(value),
+                    Scalar.All(value),
                     result);
 
                 if (result.Empty())

@@ -65,10 +65,11 @@ public sealed class TranslateExecutor : IImageBlockExecutor
 
         transform.Set(0, 0, 1.0);
         // The offset goes in column 2; putting it in column 0 or 1 would skew or scale the image
-        // instead of shifting it.
-        transform.Set(0, 2, (double)shiftX);
+        // instead of shifting it. On an expanded canvas a negative shift moves nothing, so the
+        // image stays whole and the added margin is on the right or bottom.
+        transform.Set(0, 2, (double)(expandCanvas ? Math.Max(shiftX, 0) : shiftX));
         transform.Set(1, 1, 1.0);
-        transform.Set(1, 2, (double)shiftY);
+        transform.Set(1, 2, (double)(expandCanvas ? Math.Max(shiftY, 0) : shiftY));
 
         var result = new Mat();
 
