@@ -64,12 +64,12 @@ public sealed partial class BoxFilterExecutor : IImageBlockExecutor
 
         try
         {
-            // The output depth is fixed to CV_8UC1 instead of following the input. Point(-1,-1)
+            // Depth -1 keeps the input's depth, so a 16-bit image stays 16-bit. Point(-1,-1)
             // places the anchor at the kernel centre.
             Cv2.BoxFilter(
                 input,
                 output,
-                MatType.CV_8UC1,
+                -1,
                 new Size(
                     kernelWidth,
                     kernelHeight),

@@ -123,10 +123,15 @@ public sealed partial class ClaheExecutor : IImageBlockExecutor
 
             try
             {
-                // ConvertTo with no scale factor saturates, so a 16-bit value of 1000 becomes 255.
-                converted.ConvertTo(
+                // The value range is stretched to 0..255, so a 16-bit range of 1000..2000 keeps its
+                // levels instead of saturating at 255.
+                Cv2.Normalize(
+                    converted,
                     normalized,
-                    MatType.CV_8UC1);
+                    0,
+                    255,
+                    NormTypes.MinMax,
+                    MatType.CV_8U);
 
                 return normalized;
             }
@@ -166,7 +171,7 @@ public sealed partial class ClaheExecutor : IImageBlockExecutor
 
         try
         {
-            input.ConvertTo(converted, MatType.CV_8UC1);
+            Cv2.Normalize(input, converted, 0, 255, NormTypes.MinMax, MatType.CV_8U);
             return converted;
         }
         catch

@@ -107,9 +107,9 @@ namespace OpenCVStudio_v0
 
                 try
                 {
-                    // Depths other than 8-bit are converted with scale 1 and saturation; for
-                    // example, a 16-bit value of 1000 becomes 255.
-                    gray.ConvertTo(byteGray, MatType.CV_8UC1, 1.0, 0.0);
+                    // Depths other than 8-bit are stretched to 0..255; for example, a 16-bit range
+                    // of 1000..2000 keeps its levels instead of saturating at 255.
+                    Cv2.Normalize(gray, byteGray, 0, 255, NormTypes.MinMax, MatType.CV_8U);
                     return byteGray;
                 }
                 catch
@@ -148,9 +148,9 @@ namespace OpenCVStudio_v0
 
             try
             {
-                // ConvertTo keeps the channel count, and this path only receives single-channel
-                // input, so the result is CV_8UC1.
-                input.ConvertTo(byteImage, MatType.CV_8UC1, 1.0, 0.0);
+                // This path only receives single-channel input, so the stretched result is
+                // CV_8UC1.
+                Cv2.Normalize(input, byteImage, 0, 255, NormTypes.MinMax, MatType.CV_8U);
                 return byteImage;
             }
             catch

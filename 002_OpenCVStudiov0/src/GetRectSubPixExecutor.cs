@@ -30,27 +30,27 @@ public sealed class GetRectSubPixExecutor : IImageBlockExecutor
                 "GetRectSubPix: изображение пустое.");
         }
 
-        // When nothing is stored, the defaults are the image centre and the full image size, so
-        // the patch covers the whole input.
+        // When nothing is stored, the defaults are those the property grid shows: a 100×100 patch
+        // centred at (100, 100).
         double centerX = projectManager.GetBlockParameter(
             block.Id,
             "CenterX",
-            input.Width / 2.0);
+            100.0);
 
         double centerY = projectManager.GetBlockParameter(
             block.Id,
             "CenterY",
-            input.Height / 2.0);
+            100.0);
 
         int width = projectManager.GetBlockParameter(
             block.Id,
             "Width",
-            input.Width);
+            100);
 
         int height = projectManager.GetBlockParameter(
             block.Id,
             "Height",
-            input.Height);
+            100);
 
         var result = new Mat();
 

@@ -62,12 +62,14 @@ public sealed class ImageSaveExecutor : IImageBlockExecutor
 
         try
         {
+            bool written;
+
             // Only JPEG passes an encoder parameter; for the other formats the extension in
             // filePath, not the Format setting, decides the encoding.
             switch (format)
             {
                 case ImageSaveFormat.JPEG:
-                    Cv2.ImWrite(
+                    written = Cv2.ImWrite(
                         filePath,
                         input,
                         new ImageEncodingParam(
@@ -76,20 +78,26 @@ public sealed class ImageSaveExecutor : IImageBlockExecutor
                     break;
 
                 case ImageSaveFormat.PNG:
-                    Cv2.ImWrite(filePath, input);
+                    written = Cv2.ImWrite(filePath, input);
                     break;
 
                 case ImageSaveFormat.BMP:
-                    Cv2.ImWrite(filePath, input);
+                    written = Cv2.ImWrite(filePath, input);
                     break;
 
                 case ImageSaveFormat.TIFF:
-                    Cv2.ImWrite(filePath, input);
+                    written = Cv2.ImWrite(filePath, input);
                     break;
 
                 default:
-                    Cv2.ImWrite(filePath, input);
+                    written = Cv2.ImWrite(filePath, input);
                     break;
+            }
+
+            // A false return means nothing was saved, which the catch below reports with the path.
+            if (!written)
+            {
+                throw new IOException("Cv2.ImWrite не записал файл.");
             }
 
             // The input is passed on unchanged so later blocks can keep working on the same image.

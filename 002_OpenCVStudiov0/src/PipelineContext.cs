@@ -280,8 +280,9 @@ namespace OpenCVStudio_v0
                 ValidateNewImage(newChannel, nameof(newChannels));
             }
 
-            // The old channels are released only after validation. If a new list reuses a Mat from
-            // the old one, that Mat is disposed here while still referenced.
+            // The old channels are released only after validation. A Mat that the new list reuses
+            // from the old one is taken out first, so it stays alive.
+            channels?.RemoveAll(newChannelList.Contains);
             DisposeChannels();
 
             channels = newChannelList;

@@ -308,6 +308,11 @@ public class BlocksAbsToBoxFilterTests
 
         Assert.Equal(3, result.Image.Channels());
         Assert.Equal(4 * 3 * 10, result.Image.At<Vec3b>(32, 32).Item0);
+
+        // A 16-bit image keeps its depth, so its sums go past 255.
+        using var deep = new Mat(8, 8, MatType.CV_16UC1, Scalar.All(1000));
+        using var deepSum = new BoxFilterExecutor().Execute(deep, block, studio.Manager);
+        Assert.Equal(4 * 3 * 1000, deepSum.At<ushort>(4, 4));
     }
 
     // ---- rules the blocks rest on ----

@@ -68,7 +68,8 @@ public class BlocksBrightnessToDivideTests
         }
 
         studio.AddSource(input);
-        studio.Set(studio.Add("CLAHE"), "ClipLimit", 40.0);
+        var clahe = studio.Add("CLAHE");
+        studio.Set(clahe, "ClipLimit", 40.0);
 
         using var result = studio.Executor.ExecuteAll();
 
@@ -76,6 +77,18 @@ public class BlocksBrightnessToDivideTests
         Assert.Equal(1, result.Image.Channels());
         result.Image.MinMaxLoc(out double low, out double high);
         Assert.True(high - low > 45, $"{low}..{high}");
+
+        // The same picture in 16 bits (10000 to 11500), in colour and in grey, is brought to bytes
+        // by its range instead of saturating at 255.
+        using var deep = new Mat();
+        input.ConvertTo(deep, MatType.CV_16U, 100);
+        using var deepGrey = deep.CvtColor(ColorConversionCodes.BGR2GRAY);
+        foreach (var image in new[] { deep, deepGrey })
+        {
+            using var equalized = new ClaheExecutor().Execute(image, clahe, studio.Manager);
+            equalized.MinMaxLoc(out low, out high);
+            Assert.True(high - low > 45, $"{image.Channels()} channels: {low}..{high}");
+        }
     }
 
     [Fact]

@@ -58,6 +58,12 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         string file = Path.Combine(studio.Manager.CurrentProjectDirectory!, "out", "saved.bmp");
         Assert.Equal("BM", File.ReadAllText(file).Substring(0, 2));
         Assert.Equal(255, result.Image.At<Vec3b>(32, 32).Item0);
+
+        // A target that cannot be written, here a folder of that name, stops the run.
+        Directory.CreateDirectory(Path.Combine(studio.Manager.CurrentProjectDirectory!, "taken.png"));
+        studio.Set(save, "FilePath", "taken.png");
+        var error = Assert.Throws<InvalidOperationException>(() => studio.Executor.ExecuteAll());
+        Assert.Contains("Ошибка сохранения изображения", error.Message);
     }
 
     [Fact]
@@ -101,12 +107,22 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         using var input = Studio.Filled(Scalar.All(100));
         Cv2.Rectangle(input, new Rect(16, 16, 32, 32), Scalar.All(150), -1);
         studio.AddSource(input);
-        studio.Set(studio.Add("EqualizeHist"), "ConvertToGray", true);
+        var equalize = studio.Add("EqualizeHist");
+        studio.Set(equalize, "ConvertToGray", true);
 
         using var result = studio.Executor.ExecuteAll();
 
         Assert.Equal(MatType.CV_8UC1, result.Image.Type());
         Cv2.MinMaxLoc(result.Image, out double min, out double max);
+        Assert.Equal((0.0, 255.0), (min, max));
+
+        // In 16 bits (10000 and 15000) the picture is brought to bytes by its range instead of
+        // saturating at 255.
+        using var deep = new Mat();
+        input.ConvertTo(deep, MatType.CV_16U, 100);
+        using var deepGrey = deep.CvtColor(ColorConversionCodes.BGR2GRAY);
+        using var deepResult = new EqualizeHistExecutor().Execute(deepGrey, equalize, studio.Manager);
+        Cv2.MinMaxLoc(deepResult, out min, out max);
         Assert.Equal((0.0, 255.0), (min, max));
     }
 
@@ -239,6 +255,11 @@ public class BlocksSourceSaveAndDivideScalarToInvertTests
         Assert.Equal(new Size(20, 10), result.Image.Size());
         Assert.Equal(0, result.Image.At<Vec3b>(5, 2).Item0);
         Assert.Equal(255, result.Image.At<Vec3b>(5, 17).Item0);
+
+        // A block saved without its parameters cuts what the grid shows for it: 100×100.
+        patch.Parameters.Clear();
+        using var unstored = studio.Executor.ExecuteAll();
+        Assert.Equal(new Size(100, 100), unstored.Image.Size());
     }
 
     [Fact]
