@@ -43,13 +43,13 @@ namespace OpenCVStudio_v0
             {
                 sumImage = new Mat();
 
-                // An empty mask adds every pixel. Passing the input type keeps that depth, and
+                // No mask adds every pixel. Passing the input depth keeps that depth, and
                 // 8-bit sums saturate: 200 + 100 = 255.
                 Cv2.Add(
                     context.Image,
                     secondImage,
                     sumImage,
-                    new Mat(),
+                    null,
                     context.Image.Depth());
 
                 if (sumImage.Empty())

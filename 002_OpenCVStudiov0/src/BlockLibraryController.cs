@@ -512,6 +512,17 @@ public sealed partial class BlockLibraryController : IDisposable
                 {
                     panelPipeline.Controls.Remove(control);
                     control.Dispose();
+
+                    // A selection of the removed control is cleared with it.
+                    if (selectedControl == control)
+                    {
+                        selectedControl = null;
+
+                        if (propertyGridBlock != null)
+                        {
+                            propertyGridBlock.SelectedObject = null;
+                        }
+                    }
                 }
             }
 

@@ -86,9 +86,9 @@ public sealed partial class CannyBlockProperties
             // 201.
             if (threshold2 <= threshold1)
             {
-                // This can give 10001, one above the range ValidateThreshold enforces for direct
-                // edits.
-                threshold2 = threshold1 + 1.0;
+                // Kept within the range ValidateThreshold enforces for direct edits, so a lower
+                // threshold of 10000 gives an upper one of 10000, which the executor accepts.
+                threshold2 = Math.Min(threshold1 + 1.0, 10000.0);
 
                 projectManager.SetBlockParameter(
                     projectBlock.Id,

@@ -44,16 +44,17 @@ internal sealed partial class ChannelSelectorExecutor : ITwoOutputPipelineBlockE
                 "SecondChannel",
                 ChannelSelectionMode.Original);
 
-        // If the second selection throws, firstResult is not disposed because the try block below
-        // has not begun.
+        // If the second selection throws, the catch below disposes firstResult.
         Mat firstResult = SelectChannel(firstSource, firstMode);
 
-        Mat secondResult = SelectChannel(
-            secondSource,
-            secondMode);
+        Mat? secondResult = null;
 
         try
         {
+            secondResult = SelectChannel(
+                secondSource,
+                secondMode);
+
             // If ReplaceSecondImage throws after ReplaceImage succeeded, firstResult is disposed
             // while the context already holds it.
             context.ReplaceImage(firstResult);
@@ -65,7 +66,7 @@ internal sealed partial class ChannelSelectorExecutor : ITwoOutputPipelineBlockE
         catch
         {
             firstResult.Dispose();
-            secondResult.Dispose();
+            secondResult?.Dispose();
             throw;
         }
     }

@@ -47,16 +47,25 @@ public sealed class FastNlMeansDenoisingColoredExecutor
             "SearchWindowSize",
             21);
 
-        // The new output Mat goes to the caller, who disposes it.
+        // The new output Mat goes to the caller, who disposes it; if the call throws, it is
+        // disposed here.
         var output = new Mat();
 
-        Cv2.FastNlMeansDenoisingColored(
-            input,
-            output,
-            h,
-            hColor,
-            templateWindowSize,
-            searchWindowSize);
+        try
+        {
+            Cv2.FastNlMeansDenoisingColored(
+                input,
+                output,
+                h,
+                hColor,
+                templateWindowSize,
+                searchWindowSize);
+        }
+        catch
+        {
+            output.Dispose();
+            throw;
+        }
 
         return output;
     }

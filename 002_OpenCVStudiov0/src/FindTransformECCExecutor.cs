@@ -40,7 +40,7 @@ internal sealed class FindTransformECCExecutor : IPipelineBlockExecutor
 
         // The warp starts as identity: 3×3 for homography, 2×3 otherwise. It is float, which the
         // At<float> reads below rely on.
-        var warpMatrix = CreateWarpMatrix(motionType);
+        using var warpMatrix = CreateWarpMatrix(motionType);
 
         var criteria = new TermCriteria(
             CriteriaTypes.Count | CriteriaTypes.Eps,

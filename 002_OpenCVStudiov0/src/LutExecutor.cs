@@ -49,14 +49,22 @@ public sealed partial class LutExecutor : IImageBlockExecutor
             gamma,
             threshold);
 
-        // The result is a new Mat owned by the caller.
+        // The result is a new Mat owned by the caller; if Cv2.LUT throws, it is disposed here.
         Mat result = new Mat();
 
-        // Cv2.LUT expects 8-bit input; the 256-entry table applies to every channel alike.
-        Cv2.LUT(
-            input,
-            lut,
-            result);
+        try
+        {
+            // Cv2.LUT expects 8-bit input; the 256-entry table applies to every channel alike.
+            Cv2.LUT(
+                input,
+                lut,
+                result);
+        }
+        catch
+        {
+            result.Dispose();
+            throw;
+        }
 
         return result;
     }

@@ -56,6 +56,18 @@ public sealed partial class NormalizeBlockProperties
                 projectBlock.Id,
                 "Mode",
                 value);
+
+            // Switching back to MinMax applies its rule to the stored pair, as the Alpha setter
+            // does.
+            if (mode == NormalizeMode.MinMax && beta <= alpha)
+            {
+                beta = alpha + 1.0;
+
+                projectManager.SetBlockParameter(
+                    projectBlock.Id,
+                    "Beta",
+                    beta);
+            }
         }
     }
 
