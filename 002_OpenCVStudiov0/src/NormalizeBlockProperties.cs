@@ -57,17 +57,9 @@ public sealed partial class NormalizeBlockProperties
                 "Mode",
                 value);
 
-            // Switching back to MinMax applies its rule to the stored pair, as the Alpha setter
-            // does.
-            if (mode == NormalizeMode.MinMax && beta <= alpha)
-            {
-                beta = alpha + 1.0;
-
-                projectManager.SetBlockParameter(
-                    projectBlock.Id,
-                    "Beta",
-                    beta);
-            }
+            // Switching back to MinMax passes Beta through its setter again, which raises it
+            // above Alpha when MinMax needs that.
+            Beta = beta;
         }
     }
 
