@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Свойства блока OpenCV Cv2.Abs.
     /// Показывает информацию об операции и выбранном блоке в панели «Свойства».
+    /// Grid view of an Abs block. Every member is read-only, so editing this object changes nothing in
+    /// the project block.
     /// </summary>
     public sealed partial class AbsBlockProperties
     {

@@ -3,6 +3,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Свойства блока OpenCV Cv2.Absdiff.
     /// Показывает информацию об операции и выбранном блоке в панели «Свойства».
+    /// Read-only документация блока AbsDiff.
     /// </summary>
     public sealed partial class AbsDiffBlockProperties
     {

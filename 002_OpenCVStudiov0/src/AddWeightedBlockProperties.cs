@@ -3,6 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only help text for the AddWeighted block; the Alpha, Beta and Gamma values themselves are
 /// not edited through this class.
+/// Read-only документация блока AddWeighted.
 /// </summary>
 public sealed partial class AddWeightedBlockProperties
 {

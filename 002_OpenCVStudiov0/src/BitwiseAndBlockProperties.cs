@@ -2,6 +2,7 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Read-only description for the AND block; it has no editable OpenCV parameters.
+/// Read-only документация блока BitwiseAnd.
 /// </summary>
 public sealed partial class BitwiseAndBlockProperties
 {

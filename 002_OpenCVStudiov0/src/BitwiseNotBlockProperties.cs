@@ -5,6 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Свойства блока побитовой инверсии BitwiseNot.
 /// Блок выполняет операцию c[i] = ~a[i] для каждого пикселя, канала и бита.
+/// Read-only документация блока BitwiseNot.
 /// </summary>
 public sealed partial class BitwiseNotBlockProperties
 {

@@ -2,6 +2,7 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Read-only description for the XOR block; it has no editable OpenCV parameters.
+/// Read-only документация блока BitwiseXor.
 /// </summary>
 public sealed partial class BitwiseXorBlockProperties
 {

@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Executes the reusable Brightness or Contrast adjustment block.
+/// Applies output = input × Contrast + Brightness and saturates the result in the input's type. The values
+/// are read from the block's string parameters, not from the properties class.
 /// </summary>
 /// <remarks>
 /// The block applies <c>dst = input * Contrast + Brightness</c> with saturation.

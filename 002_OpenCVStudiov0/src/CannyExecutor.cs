@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Executes the reusable Canny image block.
+/// Runs Canny edge detection on a single-channel image. The thresholds and aperture are checked
+/// before any colour conversion.
 /// </summary>
 public sealed partial class CannyExecutor : IImageBlockExecutor
 {

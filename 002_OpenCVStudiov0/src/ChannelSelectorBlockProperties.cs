@@ -2,6 +2,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Represents pipeline information and channel settings for the channel-selection block.
+/// Only FirstChannel and SecondChannel can be edited. Every other member is get-only text shown in
+/// the grid.
 /// </summary>
 public sealed partial class ChannelSelectorBlockProperties
 {

@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Represents a project-backed settings object for the CLAHE block.
 /// Instances of this class are edited by the Properties panel.
+/// ClipLimit bounds how much each tile's histogram may amplify contrast. The image is split into
+/// TileGridWidth × TileGridHeight tiles; for example, 8 × 8 gives 64 tiles.
 /// </summary>
 public sealed partial class ClaheBlockProperties
 {

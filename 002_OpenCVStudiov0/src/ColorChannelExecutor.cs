@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Executes the reusable Extract Channel block.
+/// Converts a three-channel BGR image into the chosen colour space and returns one of its channels
+/// as a new single-channel Mat.
 /// </summary>
 public sealed partial class ColorChannelExecutor : IImageBlockExecutor
 {

@@ -2,6 +2,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Image block that turns the input into a mask by comparing every pixel with one scalar threshold.
+/// Compares every pixel with a fixed value. Each compared element becomes 255 where the comparison
+/// holds and 0 where it doesn't.
 /// </summary>
 public sealed partial class CompareScalarExecutor : IImageBlockExecutor
 {

@@ -6,6 +6,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Property-grid model for the ContourArea block. It mirrors the saved "Oriented" parameter and
 /// writes every change back through the project manager.
+/// When Oriented is on, an area's sign follows the direction of the contour's points, so negative
+/// areas can appear.
 /// </summary>
 public sealed partial class ContourAreaBlockProperties
 {

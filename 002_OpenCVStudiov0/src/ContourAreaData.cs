@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Per-contour areas, where index i matches contour i in the ContourData they were computed from.
+/// Areas are indexed like the input contours. On empty input the minimum and maximum return 0,
+/// where LINQ Min and Max would throw. Signed areas can cancel each other out in TotalArea.
 /// </summary>
 public sealed partial class ContourAreaData
 {

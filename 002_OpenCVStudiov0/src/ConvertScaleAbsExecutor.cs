@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Scales pixel values, takes the absolute value and saturates to 8 bits. For example, pixel 100
 /// with Alpha 2 and Beta -300 gives |-100| = 100.
+/// Computes |Alpha × pixel + Beta| and saturates it to 8 bits. With alpha 2 and beta −300, a pixel
+/// of 100 gives |−100| = 100, and a pixel of 0 gives 300, stored as 255.
 /// </summary>
 public sealed partial class ConvertScaleAbsExecutor : IImageBlockExecutor
 {

@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Pads the image with a border. Each side width and the fill mode come from the block parameters.
+/// Pads the image by the given number of pixels on each side. A 100×80 image with 25 on every side
+/// becomes 150×130.
 /// </summary>
 public sealed partial class CopyMakeBorderExecutor
     : IImageBlockExecutor

@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Исполняет блок демозаики через Cv2.Demosaicing.
+/// Rebuilds BGR colour from a single-channel Bayer mosaic. The output has the same size and three
+/// channels, or one with the Gray algorithm.
 /// </summary>
 public sealed partial class DemosaicingExecutor : IImageBlockExecutor
 {

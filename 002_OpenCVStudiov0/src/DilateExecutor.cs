@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0
 {
     /// <summary>
     /// Выполняет морфологическое расширение изображения.
+    /// Dilation sets each pixel to the maximum under the kernel, which grows bright regions.
     /// </summary>
     public sealed partial class DilateExecutor : IImageBlockExecutor
     {

@@ -4,6 +4,8 @@ namespace OpenCVStudio_v0
 {
     /// <summary>
     /// Выполняет деление двух изображений.
+    /// Divides the first image by the second element by element with scale 1. Emptiness, size and depth
+    /// are checked before dividing.
     /// </summary>
     internal sealed partial class DivideExecutor : TwoImagePipelineBlockExecutorBase
     {

@@ -9,6 +9,8 @@ namespace OpenCVStudio_v0;
 /// Свойства используются командой PropertyGrid и записываются
 /// в PipelineSettings через ProjectManager.SetBlockParameter().
 /// Расчёт выполняется отдельно в LaplacianExecutor.
+/// Property-grid model for a Laplacian block. The executor reads these values by property name
+/// through ProjectManager.GetBlockParameter.
 /// </summary>
 public sealed partial class LaplacianBlockProperties
 {

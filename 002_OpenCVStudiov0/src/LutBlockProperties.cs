@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Свойства блока Lut.
 /// Управляет режимом применения таблицы преобразования яркости.
+/// Settings for the LUT block. Only the field that matches Mode has an effect.
 /// </summary>
 public sealed partial class LutBlockProperties
 {

@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Блок Lut.
 /// Применяет таблицу поиска к входному изображению.
+/// Maps each 8-bit value through a 256-entry table that is built from the mode.
 /// </summary>
 public sealed partial class LutExecutor : IImageBlockExecutor
 {

@@ -4,6 +4,7 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Image-in, image-out block that applies Cv2.MedianBlur. The caller owns the returned Mat.
+/// Applies Cv2.MedianBlur, which requires an odd kernel size greater than 1.
 /// </summary>
 public sealed partial class MedianBlurExecutor : IImageBlockExecutor
 {

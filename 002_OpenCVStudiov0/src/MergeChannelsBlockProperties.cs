@@ -3,6 +3,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Descriptive, read-only text for the merge block. It has no editable parameters and keeps no
 /// state beyond the references it is given.
+/// Read-only help texts for the channel merge block. None of these values are settings.
 /// </summary>
 public sealed partial class MergeChannelsBlockProperties
 {

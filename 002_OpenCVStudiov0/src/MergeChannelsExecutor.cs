@@ -6,6 +6,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Turns the context's channel collection back into a single BGR image and replaces the context
 /// image with it.
+/// Merges the context channel collection into one multichannel image, which then becomes the
+/// current image.
 /// </summary>
 internal sealed partial class MergeChannelsExecutor : IChannelCollectionBlockExecutor
 {

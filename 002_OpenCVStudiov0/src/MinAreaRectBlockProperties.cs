@@ -5,6 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only grid view for the MinAreaRect block. The project manager is null-checked but not kept,
 /// because this block has no parameters.
+/// Describes the minimum-area rectangle block. It has no editable settings.
 /// </summary>
 public sealed partial class MinAreaRectBlockProperties
 {

@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Needs contours from an earlier FindContours block. Stores one rotated rectangle per contour in
 /// the context.
+/// Adds a minimum-area rectangle for each contour to the context. The image is not changed.
 /// </summary>
 internal sealed partial class MinAreaRectExecutor : IPipelineBlockExecutor
 {

@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Read-only grid view for the MinEnclosingCircle block. It has no parameters, so the project
 /// manager is only null-checked.
+/// Describes the minimum enclosing circle block. It has no settings.
 /// </summary>
 public sealed partial class MinEnclosingCircleBlockProperties
 {

@@ -6,6 +6,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Needs contours from FindContours. Computes one enclosing circle per contour, keeping index
 /// order.
+/// Computes the minimum enclosing circle of each contour and stores the list on the context.
+/// The image is untouched.
 /// </summary>
 internal sealed partial class MinEnclosingCircleExecutor : IPipelineBlockExecutor
 {

@@ -5,6 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Grid view of the three MixChannels mappings. Each output channel N copies the input channel
 /// stored in ChannelN.
+/// Each value gives the input channel index to copy into output channel 0, 1 or 2.
 /// </summary>
 public sealed partial class MixChannelsBlockProperties
 {

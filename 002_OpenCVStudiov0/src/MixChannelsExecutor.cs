@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Reorders the three channels of one image. Channels can repeat; mapping 0, 0, 0 copies input
 /// channel 0 into all three outputs.
+/// Reorders the channels of a three-channel image. For example, indices 2, 1, 0 swap the first
+/// and last channel.
 /// </summary>
 public sealed partial class MixChannelsExecutor :
     IImageBlockExecutor

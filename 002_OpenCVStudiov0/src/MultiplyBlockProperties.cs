@@ -2,6 +2,7 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Describes the two-input Multiply block for the property grid. All of its text is read-only.
+/// Help texts for the two-image multiply block.
 /// </summary>
 public sealed partial class MultiplyBlockProperties
 {

@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// 2 → 1
 /// Cv2.Multiply
+/// Multiplies the current image by the second image element by element, and the product
+/// replaces the current image.
 /// </summary>
 internal sealed partial class MultiplyExecutor
     : TwoImagePipelineBlockExecutorBase

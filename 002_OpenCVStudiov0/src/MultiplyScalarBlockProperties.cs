@@ -2,6 +2,9 @@ using System.ComponentModel;
 
 namespace OpenCVStudio_v0;
 
+/// <summary>
+/// Settings for multiplying the image by a constant.
+/// </summary>
 public sealed partial class MultiplyScalarBlockProperties
 {
     private readonly ProjectManager projectManager;

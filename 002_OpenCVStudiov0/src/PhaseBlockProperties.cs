@@ -5,6 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Grid view of the Phase block settings. The setters adjust sizes to the values the executor
 /// accepts and then save them.
+/// Settings for the gradient direction (phase) block.
 /// </summary>
 public sealed partial class PhaseBlockProperties
 {

@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Computes the per-pixel gradient direction and scales the angle into an 8-bit image for display.
+/// Computes the per-pixel gradient angle from Sobel X and Y, then stretches the angle range to
+/// 0..255.
 /// </summary>
 public sealed partial class PhaseExecutor : IImageBlockExecutor
 {

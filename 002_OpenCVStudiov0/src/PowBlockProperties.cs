@@ -5,6 +5,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Предоставляет настраиваемые параметры блока Pow
 /// для отображения в PropertyGrid.
+/// Settings for raising each pixel to a power.
 /// </summary>
 public sealed partial class PowBlockProperties
 {

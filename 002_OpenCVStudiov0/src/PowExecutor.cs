@@ -4,6 +4,7 @@ namespace OpenCVStudio_v0;
 
 /// <summary>
 /// Возводит значения пикселей входного изображения в заданную степень.
+/// Raises every pixel to Power with Cv2.Pow, and the output keeps the input type.
 /// </summary>
 public sealed partial class PowExecutor : IImageBlockExecutor
 {

@@ -5,6 +5,8 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Предоставляет свойства блока PyrDown для отображения
 /// и редактирования в сетке свойств.
+/// Property-grid view of a PyrDown block; member names double as parameter names read by the
+/// executor.
 /// </summary>
 public sealed partial class PyrDownBlockProperties
 {

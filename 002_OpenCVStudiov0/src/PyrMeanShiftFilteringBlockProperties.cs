@@ -6,6 +6,8 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Property-grid wrapper for a mean-shift block. It caches each parameter and writes it back to
     /// the project only when the value changes.
+    /// Property-grid view of a mean-shift block; member names are the parameter keys the executor
+    /// reads.
     /// </summary>
     public sealed partial class PyrMeanShiftFilteringBlockProperties
     {

@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0
     /// <summary>
     /// Property-grid wrapper for a PyrUp block. Levels are limited to 1–6 and the border mode must
     /// be Reflect101, matching PyrUpExecutor.
+    /// Property-grid view of a PyrUp block; member names are the parameter keys the executor reads.
     /// </summary>
     public sealed partial class PyrUpBlockProperties
     {

@@ -1,9 +1,0 @@
-using System;
-using System.ComponentModel;
-using System.Drawing.Design;
-
-namespace OpenCVStudio_v0;
-
-public sealed partial class AdaptiveThresholdBlockProperties
-{
-}

@@ -1,8 +1,0 @@
-using System.ComponentModel;
-using System.Drawing.Design;
-
-namespace OpenCVStudio_v0;
-
-public sealed partial class AddScalarBlockProperties
-{
-}

@@ -1,9 +1,0 @@
-using OpenCvSharp;
-using System.ComponentModel;
-
-namespace OpenCVStudio_v0
-{
-    public sealed partial class AlignImageProperties
-    {
-    }
-}

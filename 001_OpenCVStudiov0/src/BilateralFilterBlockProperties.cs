@@ -1,8 +1,0 @@
-using System;
-using System.ComponentModel;
-
-namespace OpenCVStudio_v0;
-
-public sealed partial class BilateralFilterBlockProperties
-{
-}

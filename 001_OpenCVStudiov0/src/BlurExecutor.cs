@@ -1,6 +1,0 @@
-using OpenCvSharp;
-namespace OpenCVStudio_v0;
-
-public sealed partial class BlurExecutor : IImageBlockExecutor
-{
-}

@@ -1,7 +1,0 @@
-using OpenCvSharp;
-
-namespace OpenCVStudio_v0;
-
-public sealed partial class BoxFilterExecutor : IImageBlockExecutor
-{
-}

@@ -1,7 +1,0 @@
-namespace OpenCVStudio_v0
-{
-    internal sealed partial class MorphologyBlockExecutorAdapter
-        : IImageBlockExecutor
-    {
-    }
-}
