@@ -6,6 +6,7 @@ namespace OpenCVStudio_v0;
 /// <summary>
 /// Property-grid model for the ContourFilter block. Each setter keeps every minimum at or below its
 /// maximum and writes the result back to the project.
+/// Limits for dropping contours by area, by bounding-box width and height, and by perimeter.
 /// </summary>
 public sealed partial class ContourFilterBlockProperties
 {

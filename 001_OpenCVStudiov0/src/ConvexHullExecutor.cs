@@ -1,17 +1,8 @@
-using System.ComponentModel;
 using System.Text;
 using OpenCvSharp;
 using Point = OpenCvSharp.Point;
 
 namespace OpenCVStudio_v0;
-
-public sealed partial class ConvexHullData
-{
-}
-
-internal sealed partial class ConvexHullProperties
-{
-}
 
 /// <summary>
 /// Replaces the requested contours with their convex hulls and passes all others through. The

@@ -1,11 +1,6 @@
-using System.ComponentModel;
 using OpenCvSharp;
 
 namespace OpenCVStudio_v0;
-
-public sealed partial class CropBlockProperties
-{
-}
 
 /// <summary>
 /// Cuts out a rectangle and returns it as a separate copy.

@@ -1,13 +1,4 @@
-using System.ComponentModel;
-
 namespace OpenCVStudio_v0;
-
-/// <summary>
-/// Limits for dropping contours by area, by bounding-box width and height, and by perimeter.
-/// </summary>
-public sealed partial class ContourFilterBlockProperties
-{
-}
 
 internal sealed partial class ContourFilterExecutor
     : IPipelineBlockExecutor
