@@ -98,7 +98,7 @@ internal sealed partial class ConvexHullExecutor
 
         summary.AppendLine();
 
-        int alreadyInitializedCount = 0;
+        int skippedContourCount = 0;
 
         // Предварительно копируем входные контуры.
         for (int index = 0;
@@ -134,7 +134,7 @@ internal sealed partial class ConvexHullExecutor
             {
                 hulls[index] = sourceContour;
 
-                alreadyInitializedCount++;
+                skippedContourCount++;
 
                 summary.AppendLine(
                     $"Контур {index}: пропущен. " +
@@ -188,7 +188,7 @@ internal sealed partial class ConvexHullExecutor
             "Выходной массив сохраняет количество входных контуров. " +
             "Исходные контуры передаются без изменений.");
 
-        if (alreadyInitializedCount > 0)
+        if (skippedContourCount > 0)
         {
             summary.AppendLine();
 
