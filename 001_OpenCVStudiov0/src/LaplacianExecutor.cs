@@ -216,10 +216,7 @@ namespace OpenCVStudio_v0
             int rows = signed16.Rows;
             int columns = signed16.Cols;
 
-            short[,] source = new short[rows, columns];
-
-            // GetRectangularArray supplies its own array through the out parameter.
-            signed16.GetRectangularArray(out source);
+            signed16.GetRectangularArray(out short[,] source);
 
             double[,] result = new double[rows, columns];
 
