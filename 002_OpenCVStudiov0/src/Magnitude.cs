@@ -208,12 +208,12 @@ namespace OpenCVStudio_v0
 
             if (direction == MagnitudeDirection.Both)
             {
-                using var gx = new Mat();
+                using var magnitude = new Mat();
                 // Per pixel this is sqrt(dx² + dy²), so 3 and 4 give 5.
-                Cv2.Magnitude(dx, dy, gx);
+                Cv2.Magnitude(dx, dy, magnitude);
                 // Takes the absolute value and saturates to 8 bits, so -300 becomes 255 and -40
                 // becomes 40.
-                Cv2.ConvertScaleAbs(gx, result);
+                Cv2.ConvertScaleAbs(magnitude, result);
             }
             else if (direction == MagnitudeDirection.X)
             {
