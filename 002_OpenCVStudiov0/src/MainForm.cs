@@ -194,7 +194,6 @@ namespace OpenCVStudio_v0
 
                 ShowPipelineInfo(result);
                 ShowProcessedImage(result.Image);
-                ShowProcessedImage(result.Image);
             }
             catch (Exception ex)
             {
