@@ -143,7 +143,7 @@ public sealed partial class ClaheExecutor : IImageBlockExecutor
             finally
             {
                 // This finally disposes converted on both paths, and the outer catch can dispose
-                // it again when ConvertTo fails.
+                // it again when Normalize fails.
                 converted.Dispose();
             }
         }
