@@ -41,11 +41,9 @@ public sealed partial class AddScalarExecutor : IImageBlockExecutor
 
         try
         {
-            Scalar scalar = Scalar.All(value);
-
             Cv2.Add(
                 input,
-                scalar,
+                Scalar.All(value),
                 result);
 
             if (result.Empty())
