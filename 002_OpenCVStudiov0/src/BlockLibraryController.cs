@@ -1469,11 +1469,11 @@ public sealed partial class BlockLibraryController : IDisposable
 
             var descriptor = FindDescriptor(control.ProjectBlock.BlockType);
 
-            // Unknown types count as movable, because only an explicit CanMove == false hides the
+            // Unknown types count as movable, since only an explicit CanMove == false disables the
             // buttons.
-            var moveControlsHidden = descriptor?.CanMove == false;
+            var moveButtonsDisabled = descriptor?.CanMove == false;
 
-            if (moveControlsHidden)
+            if (moveButtonsDisabled)
             {
                 control.SetMoveButtonsEnabled(false, false);
             }
