@@ -170,8 +170,7 @@ namespace OpenCVStudio_v0
 
                 if (input.Channels() == 1 || !convertToGray)
                 {
-                    var result0 = gray.Clone();
-                    return result0;
+                    return gray.Clone();
                 }
 
                 // The gray blend of a converted colour input is turned into 4 channels, whatever

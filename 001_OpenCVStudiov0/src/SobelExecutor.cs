@@ -184,8 +184,7 @@ namespace OpenCVStudio_v0
                 // colour input kept unconverted, keeps its channels.
                 if (input.Channels() == 1 || !convertToGray)
                 {
-                    var result0 = gray.Clone();
-                    return result0;
+                    return gray.Clone();
                 }
 
                 using (var result = new Mat())
