@@ -31,9 +31,7 @@ public sealed partial class ThinningExecutor : IImageBlockExecutor
 
             EnsureOpencvBinaryMask(skeleton);
 
-            var result = NormalizeToCvThreshExit(skeleton);
-
-            return result;
+            return NormalizeToCvThreshExit(skeleton);
         }
         finally
         {
