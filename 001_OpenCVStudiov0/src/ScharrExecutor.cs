@@ -141,25 +141,25 @@ namespace OpenCVStudio_v0
 
                 using Mat absoluteX = gradientX!.Abs();
                 using Mat absoluteY = gradientY!.Abs();
-                using var converted = new Mat();
-                using var normalized = new Mat();
+                using var magnitudeX = new Mat();
+                using var magnitudeY = new Mat();
                 using var gray = new Mat();
 
                 // Absolute values saturate to 0..255 in 8 bits, so magnitudes above 255 all become
                 // 255.
                 absoluteX.ConvertTo(
-                    converted,
+                    magnitudeX,
                     MatType.CV_8U);
 
                 absoluteY.ConvertTo(
-                    normalized,
+                    magnitudeY,
                     MatType.CV_8U);
 
                 // Equal-weight mean, e.g. 200 and 100 give 150, so the blend stays within 8 bits.
                 Cv2.AddWeighted(
-                    converted,
+                    magnitudeX,
                     0.5,
-                    normalized,
+                    magnitudeY,
                     0.5,
                     0,
                     gray);

@@ -159,19 +159,19 @@ namespace OpenCVStudio_v0
 
                 using Mat absoluteX = gradientX!.Abs();
                 using Mat absoluteY = gradientY!.Abs();
-                using var converted = new Mat();
-                using var normalized = new Mat();
+                using var magnitudeX = new Mat();
+                using var magnitudeY = new Mat();
                 using var gray = new Mat();
 
                 // Absolute values are saturated to 0..255, so steep edges clip at 255.
-                absoluteX.ConvertTo(converted, MatType.CV_8U);
-                absoluteY.ConvertTo(normalized, MatType.CV_8U);
+                absoluteX.ConvertTo(magnitudeX, MatType.CV_8U);
+                absoluteY.ConvertTo(magnitudeY, MatType.CV_8U);
 
                 // Equal-weight mean of the two magnitudes, e.g. 255 and 51 give 153.
                 Cv2.AddWeighted(
-                    converted,
+                    magnitudeX,
                     0.5,
-                    normalized,
+                    magnitudeY,
                     0.5,
                     0,
                     gray);
