@@ -8,8 +8,7 @@ namespace OpenCVStudio_v0
     public sealed class SubtractScalarBlockProperties
     {
         /// <summary>
-        /// For multi-channel images only the first channel gets the value, because Scalar(value)
-        /// leaves the other channels at 0.
+        /// Subtracted from every channel, because the executor passes Scalar.All(value).
         /// </summary>
         [Category("Параметры")]
         [DisplayName("Значение")]
