@@ -36,7 +36,7 @@ public sealed partial class PyrDownBlockProperties
         levels = projectManager.GetBlockParameter(
             projectBlock.Id,
             "Levels",
-            1);
+            MinimumLevels);
 
         borderMode = projectManager.GetBlockParameter(
             projectBlock.Id,

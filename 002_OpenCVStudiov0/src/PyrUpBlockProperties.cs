@@ -36,7 +36,7 @@ namespace OpenCVStudio_v0
             levels = projectManager.GetBlockParameter<int>(
                 projectBlock.Id,
                 "Levels",
-                1);
+                MinimumLevels);
 
             // A stored value is not validated when loaded; an unsupported mode shows in the grid
             // and is rejected only when the block runs.
