@@ -196,10 +196,10 @@ internal sealed class SwapChannelsExecutor : IChannelCollectionBlockExecutor
         bool swapChannel1,
         bool swapChannel2)
     {
-        string first0 = swapChannel0 ? "второе изображение" : "первое изображение";
-        string first1 = swapChannel1 ? "второе изображение" : "первое изображение";
-        string first2 = swapChannel2 ? "второе изображение" : "первое изображение";
+        string source0 = swapChannel0 ? "второе изображение" : "первое изображение";
+        string source1 = swapChannel1 ? "второе изображение" : "первое изображение";
+        string source2 = swapChannel2 ? "второе изображение" : "первое изображение";
 
-        return $"Сформирована коллекция каналов.\r\nКанал 0: {first0}.\r\nКанал 1: {first1}.\r\nКанал 2: {first2}.";
+        return $"Сформирована коллекция каналов.\r\nКанал 0: {source0}.\r\nКанал 1: {source1}.\r\nКанал 2: {source2}.";
     }
 }
