@@ -113,7 +113,7 @@ namespace OpenCVStudio_v0
             }
 
             const long maximumDimension = int.MaxValue;
-            // Caps the final image at 500 million pixels. A 4000x3000 input passes 3 levels
+            // Caps the final image at 500 million pixels. A 4000x3000 input passes 2 levels
             // (32000x24000 = 768M fails at level 3; 16000x12000 = 192M passes at level 2).
             const long maximumPixelCount = 500_000_000;
 
