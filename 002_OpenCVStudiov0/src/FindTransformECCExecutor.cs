@@ -72,8 +72,6 @@ internal sealed class FindTransformECCExecutor : IPipelineBlockExecutor
             angle,
             scale);
 
-        warpMatrix.Dispose();
-
         if (projectManager.GetBlockParameter(block.Id, "ShowResult", true))
         {
             context.ResultText =
